@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Level : MonoBehaviour
+{
+    public string levelName;
+    public bool isLocked;
+    public string openingLevelName;
+
+    /// <summary>
+    /// A locked level opens only when PlayerPrefs holds 1 under openingLevelName + "Complete".
+    /// </summary>
+    void Start()
+    {       
+        if (isLocked)
+        {
+            int i = PlayerPrefs.GetInt(openingLevelName + "Complete", 0);
+            isLocked = i == 1 ? false : true;
+        }
+
+        // Only direct children named exactly "Lock" are toggled.
+        foreach(Transform child in transform)
+        {
+            if(child.gameObject.name == "Lock")
+            {
+                child.gameObject.SetActive(isLocked);
+            }
+        }
+
+        GetComponent<Button>().interactable = !isLocked;
+    }
+
+    public void OnBtnLevel()
+    {
+        // Needs an object tagged "MAIN" that handles OnBtnLevelPressed. It receives this button's
+        // GameObject.
+        GameObject.FindGameObjectWithTag("MAIN").SendMessage("OnBtnLevelPressed", gameObject);
+    }
+}

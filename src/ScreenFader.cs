@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Fades the image in, waits showLogoDelay seconds, fades out, then loads nextLevelName.
+/// </summary>
+public class ScreenFader : MonoBehaviour {
+	public float fadeSpeed = 1.5f;
+	public float showLogoDelay = 5f;
+
+	private Image image;
+	public string nextLevelName;
+	private Color32 colorWhite = new Color32(255, 255, 255, 0);
+	/// <summary>
+	/// Despite its name this is opaque white; only alpha changes.
+	/// </summary>
+	private Color32 colorBlack = new Color32(255, 255, 255, 255);
+	private bool up = true;
+
+	void Awake() {
+		image = GetComponent<Image>();
+		image.color = colorWhite;
+
+		Invoke("ShowLogo", showLogoDelay);
+	}
+
+	private void ShowLogo() {
+		up = false;
+	}
+	
+	void Update () {
+		if(up) {
+			// Time.time grows without bound, so after under a second the factor passes 1 and the
+			// lerp snaps to the target.
+			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+		}
+		else {
+			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+			// The level load is requested on every frame until the scene changes.
+			if(image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {
+				Application.LoadLevel(nextLevelName);
+			}
+		}
+	}
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Starts opaque at the first colour, fades to the second, then after showLogoDelay seconds fades
+/// to transparent and loads nextLevelName.
+/// </summary>
+public class ScreenFader1 : MonoBehaviour
+{
+    private Image image;
+    public float fadeSpeed = 1.5f;
+    public float showLogoDelay = 5f;
+    public string nextLevelName;
+
+    Color32 colorWhite1 = new Color32(0, 0, 0, 255);
+    Color32 colorBlack1 = new Color32(255, 255, 255, 255);
+    Color32 colorWhite = new Color32(255, 255, 255, 0);
+    Color32 colorBlack = new Color32(255, 255, 255, 255);
+    bool up = true;
+
+
+    void Awake()
+    {
+        image = GetComponent<Image>();
+        image.color = colorWhite1;
+
+        Invoke("ShowLogo", showLogoDelay);
+    }
+
+    private void ShowLogo()
+    {
+        up = false;
+    }
+
+    void Update()
+    {
+        if (up)
+        {
+            // The lerp factor grows with Time.time, so after the first seconds it exceeds 1 and
+            // the colour snaps to the target.
+            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+        }
+        else 
+        {
+            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+
+            // A null or empty nextLevelName leaves the fader transparent with no scene change.
+            if (image.color.a <= 0.01f &&
+                nextLevelName != null &&
+                !nextLevelName.Equals(string.Empty)
+                )
+            {
+                Application.LoadLevel(nextLevelName);
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class ToggleHands : MonoBehaviour
+{
+    public delegate void HandsVisibilityDelegate(bool isVisible);
+
+    public static event HandsVisibilityDelegate OnHandsVisibilityChanged;
+    public Toggle toggle;
+
+    void Start()
+    {
+        // Defaults to visible when nothing has been saved yet.
+        var flag = ExtendedPrefs.GetBool("HandsVisible", true);
+        toggle.isOn = flag;
+    }
+
+    /// <summary>
+    /// Saves before notifying, so a listener that calls IsHandsVisible already sees the new value.
+    /// </summary>
+    public void OnTggleStateChanged(bool value)
+    {
+        ExtendedPrefs.SetBool("HandsVisible", value);
+
+        if (OnHandsVisibilityChanged != null)
+            OnHandsVisibilityChanged(value);
+    }
+
+    public static bool IsHandsVisible()
+    {
+        return ExtendedPrefs.GetBool("HandsVisible", true);
+    }
+
+}

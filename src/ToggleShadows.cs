@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class ToggleShadows : MonoBehaviour
+{
+    public Toggle toggle;
+    [Space]
+    public Light sun;
+
+    public void OnTggleStateChanged(bool value)
+    {
+        // Only lights that exist now are changed. Lights created later keep their own shadow
+        // setting.
+        var lights = FindObjectsOfType<Light>();
+        foreach (var l in lights)
+        {
+            l.shadows = value ? LightShadows.Soft : LightShadows.None;
+        }
+
+        ExtendedPrefs.SetBool("Shadows", value);
+    }
+
+    void Start()
+    {
+        var flag = ExtendedPrefs.GetBool("Shadows", true);
+        toggle.isOn = flag;
+
+        // Applied here too, so lights follow the saved flag rather than their scene setting.
+        var lights = FindObjectsOfType<Light>();
+        foreach (var l in lights)
+        {
+            l.shadows = flag ? LightShadows.Soft : LightShadows.None;
+        }
+    }
+}
