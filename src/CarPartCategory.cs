@@ -67,5 +67,9 @@ public class CarPartCategory : MonoBehaviour {
 		PlayerPrefs.SetString
             ("LockedParts" + carIndex + (int)carPartCategoryName, string.Join(string.Empty, partsUnlockedArray));
 		installedPartIndex = num;
+		for (int i = 0; i < parts.Length; i++)
+		{
+			parts[i].SendMessage("OnBtnPart", i == num);
+		}
 	}
 }

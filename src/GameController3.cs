@@ -129,12 +129,19 @@ public class GameController3 : PhotonMatchmakerBehaviour {
         // the handler is removed the same way.
         if (AdsManager.Instance != null)
             AdsManager.onRewardWatched += OnPlayerWatchedRewardVideo;
+        ToggleHands.OnHandsVisibilityChanged += OnHandsVisibilityChanged;
 	}
 
 	void OnDisable() {
         if (AdsManager.Instance != null)
             AdsManager.onRewardWatched -= OnPlayerWatchedRewardVideo;
+        ToggleHands.OnHandsVisibilityChanged -= OnHandsVisibilityChanged;
     }
+
+	void OnHandsVisibilityChanged(bool visible) {
+		if (car != null)
+			UpdateHands();
+	}
 
 	/// <summary>
 	/// Stores nickname, car and tuning state in the Photon player holder and saves it before
@@ -384,6 +391,11 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 		if (lastResetTime + resetCarDelaySeconds < Time.realtimeSinceStartup)
         {
 			lastResetTime = Time.realtimeSinceStartup;
+			// Back on its wheels where it stands, at rest.
+			car.rotation = Quaternion.Euler(0, car.eulerAngles.y, 0);
+			Rigidbody rb = car.GetComponent<Rigidbody>();
+			rb.velocity = Vector3.zero;
+			rb.angularVelocity = Vector3.zero;
 		}
 	}
 	
@@ -394,10 +406,18 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 	
 	void UpdateHands() {
 		// Searches inactive children too, so hands hidden earlier can be shown again. They are
-		// visible only in the FPS camera mode.
+		// visible only in the FPS camera mode, unless the hands option is off.
 		hands o = this.car.GetComponentInChildren<hands>(true);
 		if (o != null)
-			o.gameObject.SetActive(cameraController.cameraMode == RCC_Camera.CameraMode.FPS);
+			o.gameObject.SetActive(ToggleHands.IsHandsVisible() && cameraController.cameraMode == RCC_Camera.CameraMode.FPS);
+	}
+
+	void CheckpointTriggered(string count) {
+		guiCtrl.ShowPopup("Checkpoint " + count);
+	}
+
+	void FinishLineTriggered(string count) {
+		PlayerPrefs.SetInt(SceneManager.GetActiveScene().name + "Complete", 1);
 	}
 
 	public void OnBtnEmergency() {

@@ -33,7 +33,7 @@ public class Level : MonoBehaviour
     public void OnBtnLevel()
     {
         // Needs an object tagged "MAIN" that handles OnBtnLevelPressed. It receives this button's
-        // GameObject.
-        GameObject.FindGameObjectWithTag("MAIN").SendMessage("OnBtnLevelPressed", gameObject);
+        // index among its siblings, which stand in the order of the controller's levels.
+        GameObject.FindGameObjectWithTag("MAIN").SendMessage("OnBtnLevelPressed", transform.GetSiblingIndex());
     }
 }

@@ -1,0 +1,182 @@
+// Stand-in for the Unity engine (UnityEngine): Transform and RectTransform with a real hierarchy. Not Unity's code.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        [SerializeField] Vector3 m_LocalPosition;
+        [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] Vector3 m_LocalScale = Vector3.one;
+        [NonSerialized] Transform parentValue;
+        [NonSerialized] internal List<Transform> children = new List<Transform>();
+
+        protected Transform() { }
+
+        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = Quaternion.Normalize(value); }
+        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
+        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
+
+        public Vector3 position
+        {
+            get => parentValue == null ? m_LocalPosition : parentValue.TransformPoint(m_LocalPosition);
+            set => m_LocalPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => parentValue == null ? m_LocalRotation : parentValue.rotation * m_LocalRotation;
+            set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => parentValue == null ? m_LocalScale : Vector3.Scale(parentValue.lossyScale, m_LocalScale);
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+            return parentValue == null ? p : parentValue.TransformPoint(p);
+        }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (parentValue != null) p = parentValue.InverseTransformPoint(p);
+            p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+            return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
+        }
+        static float Div(float a, float b) => b == 0f ? 0f : a / b;
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => RotateBy(Quaternion.Euler(eulers), relativeTo);
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => RotateBy(Quaternion.AngleAxis(angle, axis), relativeTo);
+        void RotateBy(Quaternion q, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
+            else rotation = q * rotation;
+        }
+        public void LookAt(Transform target) => LookAt(target.position);
+        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
+
+        public Transform parent { get => parentValue; set => SetParent(value, true); }
+        public Transform root => parentValue == null ? this : parentValue.root;
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, parentValue)) return;
+            var go = gameObject;
+            bool wasActive = go.activeInHierarchy;
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
+            parentValue?.children.Remove(this);
+            parentValue = p;
+            p?.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                var ps = p == null ? Vector3.one : p.lossyScale;
+                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            if (wasActive != go.activeInHierarchy) Engine.RefreshHierarchy(go);
+        }
+
+        // Unparents without touching local values or the lifecycle (used when destroying and cloning).
+        internal void Detach() { parentValue?.children.Remove(this); parentValue = null; }
+        internal void AttachTo(Transform p) { parentValue = p; p.children.Add(this); }
+        internal void MoveTo(Transform t)
+        {
+            t.m_LocalPosition = m_LocalPosition; t.m_LocalRotation = m_LocalRotation; t.m_LocalScale = m_LocalScale;
+            t.parentValue = parentValue;
+            if (parentValue != null) parentValue.children[parentValue.children.IndexOf(this)] = t;
+            t.children = children;
+            foreach (var c in children) c.parentValue = t;
+            children = new List<Transform>();
+            parentValue = null;
+        }
+
+        public Transform Find(string name)
+        {
+            var t = this;
+            foreach (var part in name.Split('/'))
+            {
+                t = t.children.Find(c => c.gameObject.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+        public Transform FindChild(string name) => Find(name);
+        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
+
+        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
+        public void SetSiblingIndex(int index)
+        {
+            if (parentValue == null) return;
+            var list = parentValue.children;
+            list.Remove(this);
+            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
+        }
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f);
+        [SerializeField] Vector2 m_AnchoredPosition, m_SizeDelta = new Vector2(100f, 100f), m_Pivot = new Vector2(0.5f, 0.5f);
+
+        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
+        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
+        public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
+        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
+        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
+
+        // Size: sizeDelta plus the anchors' share of the parent rect.
+        public Rect rect
+        {
+            get
+            {
+                var size = m_SizeDelta;
+                if (parent is RectTransform p)
+                {
+                    var ps = p.rect.size;
+                    size += new Vector2((m_AnchorMax.x - m_AnchorMin.x) * ps.x, (m_AnchorMax.y - m_AnchorMin.y) * ps.y);
+                }
+                return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
+            }
+        }
+
+        public Vector2 offsetMin
+        {
+            get => m_AnchoredPosition - Scale(m_SizeDelta, m_Pivot);
+            set
+            {
+                var d = value - offsetMin;
+                m_SizeDelta -= d;
+                m_AnchoredPosition += Scale(d, Vector2.one - m_Pivot);
+            }
+        }
+        public Vector2 offsetMax
+        {
+            get => m_AnchoredPosition + Scale(m_SizeDelta, Vector2.one - m_Pivot);
+            set
+            {
+                var d = value - offsetMax;
+                m_SizeDelta += d;
+                m_AnchoredPosition += Scale(d, m_Pivot);
+            }
+        }
+        static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
+    }
+}
