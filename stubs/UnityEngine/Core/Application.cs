@@ -22,7 +22,6 @@ namespace UnityEngine
         }
         public static string productName => Host.ProductName;
         public static string bundleIdentifier => Host.BundleIdentifier;
-        public static bool isPlaying => true;
 
         public static void OpenURL(string url) => Console.Out.WriteLine("Application.OpenURL: " + url);
         public static void Quit()
@@ -41,7 +40,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
         public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
-        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
     }
 
     // Kept in PlayerPrefs.json under persistentDataPath, written on each change.

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
-        public Component GetComponent(string type) => gameObjectValue.GetComponent(type);
         public Component[] GetComponents(Type type) => gameObjectValue.GetComponents(type);
         public T[] GetComponents<T>() => gameObjectValue.GetComponents<T>();
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObjectValue.GetComponentInChildren(type, includeInactive);
@@ -29,14 +28,10 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => gameObjectValue.GetComponentsInChildren<T>(false);
         public Component GetComponentInParent(Type type) => gameObjectValue.GetComponentInParent(type);
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObjectValue.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName) => gameObjectValue.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObjectValue.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObjectValue.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObjectValue.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            gameObjectValue.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -68,12 +63,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => Coroutine.Stop(c => c.owner == this && c.methodName == methodName);
         public void StopAllCoroutines() => Coroutine.Stop(c => c.owner == this);
 
-        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Time.time + time, repeat = -1f });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
+        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Time.time + time });
         public void CancelInvoke() => Engine.invokes.RemoveAll(t => t.owner == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(t => t.owner == this && t.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(t => t.owner == this && t.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Exists(t => t.owner == this);
     }
 }

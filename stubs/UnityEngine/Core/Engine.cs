@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static int activeScene = -1, pendingScene = -1;
 
-        internal class Timer { public MonoBehaviour owner; public string method; public float due, repeat; }
+        internal class Timer { public MonoBehaviour owner; public string method; public float due; }
 
         internal static void Register(GameObject g) => (g.isAsset ? assets : objects).Add(g);
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed).ToArray();
@@ -58,31 +58,9 @@ namespace UnityEngine
         internal static void DestroyNow(Object o)
         {
             if (o is null || o.destroyed) return;
-            if (o is GameObject g)
-            {
-                var all = g.Tree(true).ToList();
-                foreach (var x in all)
-                    foreach (var b in x.components.OfType<MonoBehaviour>().ToArray())
-                        if (b.enabledState) { b.enabledState = false; Messages.Call(b, "OnDisable"); }
-                foreach (var x in all)
-                {
-                    Coroutine.Stop(c => c.owner.gameObjectValue == x);
-                    invokes.RemoveAll(t => t.owner.gameObjectValue == x);
-                    foreach (var b in x.components.OfType<MonoBehaviour>().ToArray())
-                        if (b.awoken) Messages.Call(b, "OnDestroy");
-                }
-                g.transform.Detach();
-                foreach (var x in all)
-                {
-                    x.destroyed = true;
-                    foreach (var c in x.components) c.destroyed = true;
-                    objects.Remove(x);
-                    assets.Remove(x);
-                }
-            }
-            else if (o is Transform)
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            else if (o is Component c)
+            if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
+            var all = o is GameObject g ? g.Tree(true).ToList() : new List<GameObject>();
+            foreach (var c in o is Component oc ? new[] { oc } : all.SelectMany(x => x.components).ToArray())
             {
                 if (c is MonoBehaviour b)
                 {
@@ -92,13 +70,12 @@ namespace UnityEngine
                     if (b.awoken) Messages.Call(b, "OnDestroy");
                 }
                 c.destroyed = true;
-                c.gameObjectValue.components.Remove(c);
+                if (o == c) c.gameObjectValue.components.Remove(c);
             }
-            else
-            {
-                if (o is ScriptableObject) { Messages.Call(o, "OnDisable"); Messages.Call(o, "OnDestroy"); }
-                o.destroyed = true;
-            }
+            if (o is ScriptableObject) { Messages.Call(o, "OnDisable"); Messages.Call(o, "OnDestroy"); }
+            (o as GameObject)?.transform.Detach();
+            foreach (var x in all) { x.destroyed = true; objects.Remove(x); assets.Remove(x); }
+            o.destroyed = true;
         }
 
         static void Each(string message)
@@ -109,7 +86,11 @@ namespace UnityEngine
                 foreach (var c in g.components.ToArray())
                 {
                     if (!(c is MonoBehaviour b) || !b.enabledState || b.destroyed) continue;
-                    if (!b.started) Start(b);
+                    if (!b.started)
+                    {
+                        if (phase > PhaseUpdate) continue; // Start comes before the first Update, next frame at the latest
+                        Start(b);
+                    }
                     if (message != null && b.enabledState && !b.destroyed) Messages.Call(b, message);
                 }
             }
@@ -164,8 +145,7 @@ namespace UnityEngine
             {
                 if (t.due > Time.time || !invokes.Contains(t)) continue;
                 if (t.owner.destroyed) { invokes.Remove(t); continue; }
-                if (t.repeat < 0f) invokes.Remove(t);
-                else t.due += Mathf.Max(t.repeat, 1e-4f);
+                invokes.Remove(t);
                 Messages.Call(t.owner, t.method);
             }
         }

@@ -59,6 +59,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             NetworkUp = false;
             QuitRequested = false;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             ResetHooks?.Invoke();
         }
     }

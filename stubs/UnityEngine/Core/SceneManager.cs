@@ -7,12 +7,10 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => index;
         public string name => IsValid() ? Engine.scenes[index].name : null;
         public bool IsValid() => index >= 0 && index < Engine.scenes.Count;
-        public bool isLoaded => index == Engine.activeScene;
     }
 
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings => Engine.scenes.Count;
         public static Scene GetActiveScene() => new Scene { index = Engine.activeScene };
         public static Scene GetSceneByBuildIndex(int buildIndex) =>
             new Scene { index = buildIndex >= 0 && buildIndex < Engine.scenes.Count ? buildIndex : -1 };

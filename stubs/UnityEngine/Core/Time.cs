@@ -11,8 +11,6 @@ namespace UnityEngine
         internal static bool inFixed;
         public static float time { get; private set; }
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -23,8 +21,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
             frameDelta = dt * timeScale;
             time += frameDelta;
@@ -33,7 +29,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            frameDelta = time = unscaledDeltaTime = unscaledTime = fixedTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            frameDelta = time = fixedTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -45,21 +41,16 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
     {
         None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, Mouse0 = 323, Mouse1, Mouse2
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
     }
 
     // Input state the host set for the frame; "Down"/"Up" compare with the previous frame.
@@ -95,19 +86,14 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysPrev.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && keysPrev.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
-        public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !buttonsPrev.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => !buttons.Contains(buttonName) && buttonsPrev.Contains(buttonName);
         public static bool GetMouseButton(int button) => mouse[button];
         public static bool GetMouseButtonDown(int button) => mouse[button] && !mousePrev[button];
         public static bool GetMouseButtonUp(int button) => !mouse[button] && mousePrev[button];
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount => touchesNow.Length;
         public static Touch GetTouch(int index) => touchesNow[index];
-        public static Touch[] touches => (Touch[])touchesNow.Clone();
     }
 
     public static class Random
@@ -127,17 +113,10 @@ namespace UnityEngine
         public static void Log(object message, Object context) => Write("", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
         public static void LogException(Exception exception) => Write("Exception: ", exception);
-        public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
     }
 
     public static class Screen
