@@ -18,15 +18,11 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
-        public Component[] GetComponents(Type type) => gameObjectValue.GetComponents(type);
         public T[] GetComponents<T>() => gameObjectValue.GetComponents<T>();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObjectValue.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive) => gameObjectValue.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInChildren<T>() => gameObjectValue.GetComponentInChildren<T>(false);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObjectValue.GetComponentsInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectValue.GetComponentsInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObjectValue.GetComponentsInChildren<T>(false);
-        public Component GetComponentInParent(Type type) => gameObjectValue.GetComponentInParent(type);
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>(false);
 
         public void SendMessage(string methodName) => gameObjectValue.SendMessage(methodName);

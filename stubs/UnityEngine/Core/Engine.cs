@@ -141,13 +141,8 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (var t in invokes.ToArray())
-            {
-                if (t.due > Time.time || !invokes.Contains(t)) continue;
-                if (t.owner.destroyed) { invokes.Remove(t); continue; }
-                invokes.Remove(t);
-                Messages.Call(t.owner, t.method);
-            }
+            foreach (var t in invokes.Where(t => t.due <= Time.time).ToArray())
+                if (invokes.Remove(t) && !t.owner.destroyed) Messages.Call(t.owner, t.method);
         }
 
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);

@@ -94,24 +94,17 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
             Tree(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
             Tree(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public Component GetComponentInParent(Type type, bool includeInactive = false)
         {
             for (var t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    var c = t.gameObject.GetComponent(type);
-                    if (c != null) return c;
-                }
+                if ((includeInactive || t.gameObject.activeInHierarchy) && t.GetComponent(type) is Component c) return c;
             return null;
         }
         public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
@@ -124,21 +117,7 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
-        public static GameObject Find(string name)
-        {
-            foreach (var g in Engine.SceneObjects())
-                if (g.activeInHierarchy && g.transform.parent == null)
-                {
-                    if (g.name == name) return g;
-                    var slash = name.IndexOf('/');
-                    if (slash > 0 && g.name == name.Substring(0, slash))
-                    {
-                        var t = g.transform.Find(name.Substring(slash + 1));
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                }
-            return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        }
+        public static GameObject Find(string name) => Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tagValue == tag).ToArray();
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
