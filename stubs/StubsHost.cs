@@ -24,14 +24,13 @@ public static class StubsHost
 internal class StubsRunner : MonoBehaviour
 {
     static StubsRunner runner;
-    static int frame;
     static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
 
     // Runs the action on a later frame, as a network or SDK answer would arrive.
     internal static void Later(Action action)
     {
         Ensure();
-        queue.Add(new KeyValuePair<int, Action>(frame, action));
+        queue.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
     }
 
     internal static void Ensure()
@@ -56,6 +55,7 @@ internal class StubsRunner : MonoBehaviour
     void Update()
     {
         // Only what was queued before this frame; what these actions queue waits for the next one.
+        int frame = Time.frameCount;
         List<KeyValuePair<int, Action>> due = queue.FindAll(e => e.Key < frame);
         queue.RemoveAll(e => e.Key < frame);
         foreach (var e in due)
@@ -70,10 +70,5 @@ internal class StubsRunner : MonoBehaviour
             }
         }
         DG.Tweening.DOTween.Tick(Time.deltaTime);
-    }
-
-    void LateUpdate()
-    {
-        frame++;
     }
 }

@@ -45,47 +45,33 @@ namespace UnityEngine
     // Kept in PlayerPrefs.json under persistentDataPath, written on each change.
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> data;
+        static JObject data;
         static string loadedFrom;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-
-        static Dictionary<string, object> Data
+        static JObject Data
         {
             get
             {
                 var path = FilePath;
-                if (data != null && loadedFrom == path) return data;
-                data = new Dictionary<string, object>();
-                loadedFrom = path;
-                if (File.Exists(path))
-                    foreach (var p in JObject.Parse(File.ReadAllText(path)).Properties())
-                        data[p.Name] = p.Value.Type == JTokenType.Integer ? (object)(int)p.Value
-                            : p.Value.Type == JTokenType.Float ? (object)(float)p.Value : (string)p.Value;
+                if (data == null || loadedFrom != path) data = File.Exists(loadedFrom = path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
                 return data;
             }
         }
 
-        static void Write()
-        {
-            var json = new JObject();
-            foreach (var kv in Data) json[kv.Key] = kv.Value is int i ? new JValue(i) : kv.Value is float f ? new JValue(f) : new JValue((string)kv.Value);
-            File.WriteAllText(FilePath, json.ToString());
-        }
+        static void Set(string key, JValue value) { Data[key] = value; Save(); }
+        static JToken Get(string key, JTokenType type) => Data.TryGetValue(key, out var v) && v.Type == type ? v : null;
 
-        static void Set(string key, object value) { Data[key] = value; Write(); }
-        static T Get<T>(string key, T defaultValue) => Data.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
-
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
+        public static void SetInt(string key, int value) => Set(key, new JValue(value));
+        public static void SetFloat(string key, float value) => Set(key, new JValue(value));
+        public static void SetString(string key, string value) => Set(key, new JValue(value ?? ""));
+        public static int GetInt(string key, int defaultValue = 0) => (int?)Get(key, JTokenType.Integer) ?? defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => (float?)Get(key, JTokenType.Float) ?? defaultValue;
+        public static string GetString(string key, string defaultValue = "") => (string)Get(key, JTokenType.String) ?? defaultValue;
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Write(); }
-        public static void DeleteAll() { Data.Clear(); Write(); }
-        public static void Save() => Write();
+        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
+        public static void DeleteAll() { Data.RemoveAll(); Save(); }
+        public static void Save() => File.WriteAllText(FilePath, Data.ToString());
     }
 
     public static class Resources
@@ -96,28 +82,22 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        // Prefabs the host registered, then settings JSON files, then blank art placeholders.
-        public static Object Load(string path, Type systemTypeInstance)
+        // Prefabs the host registered, then settings JSON files, then blank art placeholders; cached by path.
+        public static Object Load(string path, Type type)
         {
-            var type = systemTypeInstance;
-            if (!prefabs.TryGetValue(path, out var prefab) || prefab == null)
-                prefab = null;
-            Object found = prefab;
-            if (found == null && cache.TryGetValue(path, out var cached) && cached != null) found = cached;
-            if (found == null)
+            if (!prefabs.TryGetValue(path, out var go) || go == null)
             {
-                found = LoadJson(path);
-                if (found == null && typeof(Object).IsAssignableFrom(type) && type != typeof(Object) && !type.IsAbstract
-                    && !typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)
-                    && !typeof(ScriptableObject).IsAssignableFrom(type))
+                if (!cache.TryGetValue(path, out var found) || found == null)
                 {
-                    found = (Object)Activator.CreateInstance(type, true);
-                    found.name = path.Substring(path.LastIndexOf('/') + 1);
+                    found = LoadJson(path);
+                    if (found == null && typeof(Object).IsAssignableFrom(type) && type != typeof(Object) && !type.IsAbstract
+                        && !typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type))
+                        found = cache[path] = (Object)Activator.CreateInstance(type, true);
+                    if (found != null) found.name = path.Substring(path.LastIndexOf('/') + 1);
                 }
-                if (found != null) cache[path] = found;
+                return type.IsInstanceOfType(found) ? found : null;
             }
-            if (found is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
-            return type.IsInstanceOfType(found) ? found : null;
+            return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : type.IsInstanceOfType(go) ? go : null;
         }
 
         static Object LoadJson(string path)
@@ -126,13 +106,10 @@ namespace UnityEngine
             if (!File.Exists(file)) return null;
             var json = JObject.Parse(File.ReadAllText(file));
             var className = (string)json["m_Script"];
-            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null)
-                ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                    .FirstOrDefault(t => t.Name == className);
+            var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+                .FirstOrDefault(t => t.FullName == className || t.Name == className);
             if (type == null) { Debug.LogError($"Resources.Load: no class {className} for {path}"); return null; }
-            var asset = (Object)Activator.CreateInstance(type, true);
-            asset.name = path.Substring(path.LastIndexOf('/') + 1);
-            cache[path] = asset; // before filling, so references back to it resolve
+            var asset = cache[path] = (Object)Activator.CreateInstance(type, true); // cached first, so references back to it resolve
             Serializer.Fill(asset, json);
             if (asset is ScriptableObject) { Messages.Call(asset, "Awake"); Messages.Call(asset, "OnEnable"); }
             return asset;

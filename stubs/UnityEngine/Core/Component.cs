@@ -50,7 +50,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var routine = Messages.Invoke(this, methodName, value, true) as IEnumerator;
+            var routine = Messages.Invoke(this, methodName, value) as IEnumerator;
             if (routine == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
             return Coroutine.Start(this, routine, methodName);
         }

@@ -119,10 +119,8 @@ namespace UnityEngine
             return cache[(type, name)] = m;
         }
 
-        internal static bool Has(object target, string name) => Find(target.GetType(), name) != null;
-
         // Calls the method; returns its result (null if missing or failed).
-        internal static object Invoke(object target, string name, object value, bool logMissing = false)
+        internal static object Invoke(object target, string name, object value)
         {
             var m = Find(target.GetType(), name);
             if (m == null) return null;
@@ -139,7 +137,7 @@ namespace UnityEngine
 
         internal static bool Send(object target, string name, object value)
         {
-            if (!Has(target, name)) return false;
+            if (Find(target.GetType(), name) == null) return false;
             Invoke(target, name, value);
             return true;
         }

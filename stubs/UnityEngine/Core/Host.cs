@@ -38,13 +38,13 @@ namespace UnityEngine
             return go;
         }
 
-        public static void SetKey(KeyCode key, bool down) { if (down) Input.keysSet.Add(key); else Input.keysSet.Remove(key); }
+        public static void SetKey(KeyCode key, bool down) => Input.Hold(key, down);
         public static void SetAxis(string name, float value) => Input.axes[name] = value;
-        public static void SetButton(string name, bool down) { if (down) Input.buttonsSet.Add(name); else Input.buttonsSet.Remove(name); }
+        public static void SetButton(string name, bool down) => Input.Hold(name, down);
         public static void SetMouse(Vector3 position, bool button0 = false, bool button1 = false, bool button2 = false)
         {
             Input.mouseSetPosition = position;
-            Input.mouseSet[0] = button0; Input.mouseSet[1] = button1; Input.mouseSet[2] = button2;
+            Input.Hold(0, button0); Input.Hold(1, button1); Input.Hold(2, button2);
         }
         public static void SetTouches(params Touch[] touches) => Input.touchesSet = touches ?? new Touch[0];
         public static void Seed(int seed) => Random.Seed(seed);

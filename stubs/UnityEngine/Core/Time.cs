@@ -53,44 +53,39 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
     }
 
-    // Input state the host set for the frame; "Down"/"Up" compare with the previous frame.
+    // Input the host set (held keys, buttons by name, mouse buttons by number); "Down"/"Up" compare with the previous frame.
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> keysSet = new HashSet<KeyCode>();
-        internal static readonly HashSet<string> buttonsSet = new HashSet<string>();
+        internal static readonly HashSet<object> held = new HashSet<object>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal static readonly bool[] mouseSet = new bool[3];
         internal static Vector3 mouseSetPosition;
         internal static Touch[] touchesSet = new Touch[0];
-        static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysPrev = new HashSet<KeyCode>();
-        static HashSet<string> buttons = new HashSet<string>(), buttonsPrev = new HashSet<string>();
-        static bool[] mouse = new bool[3], mousePrev = new bool[3];
+        static HashSet<object> now = new HashSet<object>(), prev = new HashSet<object>();
         static Touch[] touchesNow = new Touch[0];
 
+        internal static void Hold(object input, bool down) { if (down) held.Add(input); else held.Remove(input); }
         internal static void NextFrame()
         {
-            keysPrev = keys; keys = new HashSet<KeyCode>(keysSet);
-            buttonsPrev = buttons; buttons = new HashSet<string>(buttonsSet);
-            mousePrev = mouse; mouse = (bool[])mouseSet.Clone();
+            prev = now;
+            now = new HashSet<object>(held);
             mousePosition = mouseSetPosition;
             touchesNow = (Touch[])touchesSet.Clone();
         }
-
         internal static void Reset()
         {
-            keysSet.Clear(); buttonsSet.Clear(); axes.Clear(); Array.Clear(mouseSet, 0, 3);
-            mouseSetPosition = Vector3.zero; touchesSet = new Touch[0];
+            held.Clear(); axes.Clear(); mouseSetPosition = Vector3.zero; touchesSet = new Touch[0];
             NextFrame();
             NextFrame();
         }
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysPrev.Contains(key);
+        static bool Down(object input) => now.Contains(input) && !prev.Contains(input);
+        public static bool GetKey(KeyCode key) => now.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Down(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
-        public static bool GetMouseButton(int button) => mouse[button];
-        public static bool GetMouseButtonDown(int button) => mouse[button] && !mousePrev[button];
-        public static bool GetMouseButtonUp(int button) => !mouse[button] && mousePrev[button];
+        public static bool GetButton(string buttonName) => now.Contains(buttonName);
+        public static bool GetMouseButton(int button) => now.Contains(button);
+        public static bool GetMouseButtonDown(int button) => Down(button);
+        public static bool GetMouseButtonUp(int button) => !now.Contains(button) && prev.Contains(button);
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount => touchesNow.Length;
         public static Touch GetTouch(int index) => touchesNow[index];
