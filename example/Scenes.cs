@@ -115,10 +115,10 @@ public static class Scenes
         var buy = Btn("Buy", garage.lockObject.transform, () => { }).gameObject.AddComponent<UnityEngine.Purchasing.IAPButton>();
         buy.onPurchaseComplete.AddListener(garage.OnPurchaseComplete);
 
-        var available = Go("AvailableCarButtons", main);
-        garage.availableCarButtons = available;
-        var a = available.transform;
-        Btn("Drive", a, garage.OnSelectLevelButtonClick);
+        // Driving needs an available car; tuning can be tried on any car.
+        garage.availableCarButtons = Go("AvailableCarButtons", main);
+        Btn("Drive", garage.availableCarButtons.transform, garage.OnSelectLevelButtonClick);
+        var a = Go("Tuning", main).transform;
         Btn("Apply", a, garage.OnApplyTuningState);
         garage.colorsButton = Btn("Colors", a, garage.OnStartChasisPaint);
         garage.wheelColorsButton = Btn("WheelColors", a, garage.OnStartWheelPaint);
