@@ -92,6 +92,9 @@ public class PhotonPlayerHolder {
         foreach (string key in tuningStateParts.Keys) {
             hashtable.Add(key, tuningStateParts[key]);
         }
+        // Parts left from a longer earlier state are removed (a null value deletes the property).
+        for (int i = tuningStateParts.Count; Player.customProperties.ContainsKey(string.Format("{0}_part{1}", PhotonMatchmaker.PLAYER_TUNING_STATE_PROPERTY, i)); i++)
+            hashtable.Add(string.Format("{0}_part{1}", PhotonMatchmaker.PLAYER_TUNING_STATE_PROPERTY, i), null);
 
         return hashtable;
     }

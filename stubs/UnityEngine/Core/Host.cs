@@ -53,6 +53,8 @@ namespace UnityEngine
         {
             Engine.Reset();
             Resources.prefabs.Clear();
+            // Assets loaded before (settings the game caches in statics) count as destroyed, as in a fresh start.
+            foreach (var o in Resources.cache.Values) if (!(o is null)) o.destroyed = true;
             Resources.cache.Clear();
             Time.Reset();
             Input.Reset();
