@@ -1,10 +1,25 @@
+using System;
 using RALNEDEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class StartTests : GameTest
 {
+    // Adds the component on an inactive object so fields are set before Awake, as a scene holds them.
+    static T Make<T>(Action<T> set) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        set(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static string Scene() => SceneManager.GetActiveScene().name;
+
     [Fact]
     public void SplashFadesIntoTheMenuWithOneMusicPlayerAcrossScenes()
     {
@@ -14,7 +29,61 @@ public class StartTests : GameTest
         Assert.Equal(Constants.MENU_SCENE, SceneManager.GetActiveScene().name);
         Assert.Equal("1.0", Build.Version);
         Assert.Equal(1, PlayerPrefs.GetInt(Constants.VERSION_CODE_PREF));
-        Assert.Single(Object.FindObjectsOfType<StaticSoundManager>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<StaticSoundManager>());
         Assert.True(StaticSoundManager.Instance.Audio.isPlaying);
+    }
+
+    [Fact]
+    public void NewVersionCodeReplacesTheSavedOneAndLockScreenCanNeverSleep()
+    {
+        PlayerPrefs.SetInt(Constants.VERSION_CODE_PREF, 3);
+        Make<Patches>(p => p.newVersionCode = 7);
+        Make<LockScreenController>(l => l.useSystemSettings = false);
+        Frames(1);
+        Assert.Equal(7, PlayerPrefs.GetInt(Constants.VERSION_CODE_PREF));
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+    }
+
+    [Fact]
+    public void MusicLoopsItsPlaylistAndLaterManagersOverrideOrReplaceIt()
+    {
+        Scenes.Register();
+        AudioClip a = Resources.Load<AudioClip>("Music/A"), b = Resources.Load<AudioClip>("Music/B"), c = Resources.Load<AudioClip>("Music/C");
+        var music = Make<StaticSoundManager>(m => m.musicLoop = new[] { a, b });
+        Frames(1);
+        Assert.Same(a, music.Audio.clip);
+        music.Stop(); Frames(1);
+        Assert.Same(b, music.Audio.clip);
+        music.Stop(); Frames(1);
+        Assert.Same(a, music.Audio.clip);
+
+        Host.LoadScene(Constants.MENU_SCENE); Frames(1);
+        Assert.Same(music, StaticSoundManager.Instance);
+        var dup = Make<StaticSoundManager>(m => { m.overrideLoop = true; m.musicLoop = new[] { c }; });
+        Frames(1);
+        Assert.False(dup);
+        music.Stop(); Frames(1);
+        Assert.Same(c, music.Audio.clip);
+
+        var replacing = Make<StaticSoundManager>(m => m.destroyInstance = true);
+        Frames(1);
+        Assert.False(music);
+        Assert.Same(replacing, StaticSoundManager.Instance);
+    }
+
+    [Fact]
+    public void SplashFadersFadeOutAfterTheirDelayAndLoadOnlyANamedScene()
+    {
+        Scenes.Register();
+        var silent = Make<ScreenFader>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 1; f.nextLevelName = string.Empty; });
+        var fader = Make<ScreenFader1>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 2; f.nextLevelName = Constants.MENU_SCENE; });
+        Frames(30);
+        Assert.Equal(1f, silent.GetComponent<Image>().color.a, 2);
+        Frames(60);
+        Assert.Equal(0f, silent.GetComponent<Image>().color.a, 2);
+        Assert.Equal(1f, fader.GetComponent<Image>().color.a, 2);
+        Assert.NotEqual(Constants.MENU_SCENE, Scene());
+        Frames(40);
+        Assert.Equal(Constants.MENU_SCENE, Scene());
     }
 }
