@@ -12,8 +12,8 @@ public class AnimatorSplineMove : SWS.splineMove {
     public string animationTag = "speed";
 
     protected override void Start() {
-        base.Start();
         animator = GetComponent<Animator>();
+        base.Start();
     }
 
     /// <summary>

@@ -433,7 +433,7 @@ public class CarTuningController : MonoBehaviour
                 case LockType.Timed:
                     // Stays open only for unlockedMinutes after the last reward; for example, 5
                     // minutes after a reward at T is open until T + 3,000,000,000 ticks.
-                    return unlockedMinutes * TimeSpan.TicksPerMinute + lastRewardTime > DateTime.UtcNow.Ticks;
+                    return (long)(unlockedMinutes * TimeSpan.TicksPerMinute) + lastRewardTime > DateTime.UtcNow.Ticks;
                 case LockType.ByAd:
                     return isRewardRecieved;
             }

@@ -116,7 +116,8 @@ public class GuiController3 : MonoBehaviour {
 
     public void ShowPopup(string message)
     {
-        var text = popup.GetComponentInChildren<Text>();
+        // The popup is usually hidden here, so its text is searched among inactive children too.
+        var text = popup.GetComponentInChildren<Text>(true);
         if (text)
             text.text = message;
 
