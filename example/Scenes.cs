@@ -210,7 +210,7 @@ public static class Scenes
         }
     }
 
-    static void City()
+    public static void City()
     {
         var main = Go("GameController");
         main.tag = Constants.MAIN_TAG;

@@ -1,4 +1,3 @@
-using System.Reflection;
 using ChartboostSDK;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -11,9 +10,6 @@ public class AdsTests : GameTest
 
     public AdsTests()
     {
-        // Handlers of earlier tests' scripts would outlive them in the static events.
-        foreach (var e in new[] { "onRewardWatched", "onRewardWatchFailed" })
-            typeof(AdsManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         AdsManager.onRewardWatched += () => watched++;
         AdsManager.onRewardWatchFailed += () => failed++;
         Chartboost.didDisplayInterstitial += l => asks++;

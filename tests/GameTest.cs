@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,9 @@ public abstract class GameTest : IDisposable
         Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests");
         Host.Reset();
         StubsHost.Reset();
+        // The game's static events outlive its objects, as in one long run; each test starts as a new run.
+        foreach (var e in new[] { "onRewardWatched", "onRewardWatchFailed" })
+            typeof(AdsManager).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Console.SetOut(log);
     }
 
