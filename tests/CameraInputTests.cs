@@ -5,13 +5,6 @@ using Xunit;
 
 public class CameraInputTests : GameTest
 {
-    static GameObject Go(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        if (parent) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static Touch Moved(float dx) => new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(dx, 0), position = new Vector2(100 * dx, 0) };
 
     [Fact]

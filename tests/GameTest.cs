@@ -54,4 +54,12 @@ public abstract class GameTest : IDisposable
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     protected static GameObject Named(string name) => GameObject.Find(name);
+
+    protected static GameObject Go(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        if (parent) go.transform.SetParent(parent, false);
+        return go;
+    }
 }

@@ -4,14 +4,6 @@ using Xunit;
 
 public class LooksTests : GameTest
 {
-    static GameObject Go(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.SetActive(active);
-        if (parent) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static MeshRenderer Renderer(string name, string shader, Transform parent = null)
     {
         var r = Go(name, parent).AddComponent<MeshRenderer>();

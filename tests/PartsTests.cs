@@ -6,14 +6,6 @@ using Xunit;
 
 public class PartsTests : GameTest
 {
-    static GameObject Go(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.SetActive(active);
-        if (parent) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
 
     [Fact]

@@ -4,14 +4,6 @@ using Xunit;
 
 public class TrafficTests : GameTest
 {
-    static GameObject Go(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.SetActive(active);
-        if (parent) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static BoxCollider Body(int layer)
     {
         var c = Go("Body" + layer).AddComponent<BoxCollider>();

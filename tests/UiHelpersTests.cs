@@ -5,14 +5,6 @@ using Xunit;
 
 public class UiHelpersTests : GameTest
 {
-    static GameObject Go(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.SetActive(active);
-        if (parent) go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static UnityEvent Counter(int[] count, int index)
     {
         var e = new UnityEvent();
