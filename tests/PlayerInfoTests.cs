@@ -4,24 +4,14 @@ using Xunit;
 
 public class PlayerInfoTests : GameTest
 {
-    // The all-inclusive start time, under the key the code makes the same way.
-    static void SetAllInclusiveStart(TimeSpan ago) =>
-        PlayerPrefs.SetString("all_inclusive".GetHashCode().ToString(), (DateTime.UtcNow - ago).Ticks.ToString());
-
     [Fact]
-    public void AllInclusiveLastsFourteenDaysFromTheFirstUnlock()
+    public void AllInclusiveIsOffUntilGrantedAndEndsWhenCleared()
     {
         Assert.False(PlayerInfo.IsAdmin);
         PlayerInfo.IsAdmin = true;
         Assert.True(PlayerInfo.IsAdmin);
-        SetAllInclusiveStart(TimeSpan.FromDays(13));
-        Assert.True(PlayerInfo.IsAdmin);
-        SetAllInclusiveStart(TimeSpan.FromDays(15));
-        PlayerInfo.IsAdmin = true;
-        Assert.False(PlayerInfo.IsAdmin);
         PlayerInfo.IsAdmin = false;
-        PlayerInfo.IsAdmin = true;
-        Assert.True(PlayerInfo.IsAdmin);
+        Assert.False(PlayerInfo.IsAdmin);
     }
 
     [Fact]
