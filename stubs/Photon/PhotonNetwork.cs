@@ -168,20 +168,26 @@ public static class PhotonNetwork
         Send("OnJoinedRoom");
     }
 
-    // Leaving destroys the objects instantiated in the room; an empty room closes.
+    // Leaving destroys the objects instantiated in the room.
     static void LeaveRoomNow()
     {
-        room.players.Remove(player);
-        if (room.players.Count == 0)
-            rooms.Remove(room);
+        Leave(room, player, e => true);
         room = null;
-        foreach (var e in instantiated)
+        Send("OnLeftRoom");
+    }
+
+    // The player leaves the room, which closes when empty; the matching network objects are destroyed.
+    internal static void Leave(Room r, PhotonPlayer p, Predicate<KeyValuePair<PhotonPlayer, GameObject>> destroyed)
+    {
+        r.players.Remove(p);
+        if (r.players.Count == 0)
+            rooms.Remove(r);
+        foreach (var e in instantiated.FindAll(destroyed))
         {
             if (e.Value != null)
                 UnityEngine.Object.Destroy(e.Value);
         }
-        instantiated.Clear();
-        Send("OnLeftRoom");
+        instantiated.RemoveAll(destroyed);
     }
 
     internal static void Reset()
@@ -275,15 +281,7 @@ public static class PhotonHost
         Room room = PhotonNetwork.rooms.Find(r => r.players.Contains(p));
         if (room == null)
             return;
-        room.players.Remove(p);
-        if (room.players.Count == 0)
-            PhotonNetwork.rooms.Remove(room);
-        foreach (var e in PhotonNetwork.instantiated.FindAll(e => e.Key == p))
-        {
-            if (e.Value != null)
-                UnityEngine.Object.Destroy(e.Value);
-            PhotonNetwork.instantiated.Remove(e);
-        }
+        PhotonNetwork.Leave(room, p, e => e.Key == p);
         if (room == PhotonNetwork.room)
             PhotonNetwork.Send("OnPhotonPlayerDisconnected", p);
     }

@@ -81,9 +81,10 @@ namespace UnityEngine
             if (statics.TryGetValue(className, out var d)) return d;
             d = statics[className] = new Dictionary<string, object>();
             if (className == "android.content.Intent")
+            {
                 foreach (var n in new[] { "ACTION_SEND", "ACTION_VIEW", "ACTION_CHOOSER" }) d[n] = "android.intent.action." + n.Substring(7);
-            if (className == "android.content.Intent")
                 foreach (var n in new[] { "EXTRA_STREAM", "EXTRA_TEXT", "EXTRA_SUBJECT", "EXTRA_TITLE", "EXTRA_INTENT" }) d[n] = "android.intent.extra." + n.Substring(6);
+            }
             if (className == "com.unity3d.player.UnityPlayer") d["currentActivity"] = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
             return d;
         }

@@ -79,11 +79,11 @@ namespace UnityEngine
             return ms.ToArray();
         }
 
-        // Reads 8-bit RGB or RGBA PNGs (as EncodeToPNG writes); resizes the texture to the image.
+        // Reads PNGs as EncodeToPNG writes them (8-bit RGBA, no row filters); resizes the texture to the image.
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length < 8 || data[0] != 137 || data[1] != 80) return false;
-            int iw = 0, ih = 0, bpp = 0;
+            int iw = 0, ih = 0;
             var idat = new MemoryStream();
             for (int p = 8; p + 8 <= data.Length;)
             {
@@ -91,33 +91,22 @@ namespace UnityEngine
                 if (type == "IHDR")
                 {
                     iw = (int)Ue(data, p + 8); ih = (int)Ue(data, p + 12);
-                    if (data[p + 16] != 8 || (data[p + 17] != 6 && data[p + 17] != 2) || data[p + 20] != 0) return false;
-                    bpp = data[p + 17] == 6 ? 4 : 3;
+                    if (data[p + 16] != 8 || data[p + 17] != 6 || data[p + 20] != 0) return false;
                 }
                 else if (type == "IDAT") idat.Write(data, p + 8, len);
                 p += 12 + len;
             }
-            if (bpp == 0 || idat.Length < 2) return false;
-            int stride = iw * bpp;
-            var raw = new byte[ih * (stride + 1)];
+            if (iw == 0 || idat.Length < 2) return false;
+            int stride = iw * 4 + 1;
+            var raw = new byte[ih * stride];
             using (var d = new DeflateStream(new MemoryStream(idat.ToArray(), 2, (int)idat.Length - 2), CompressionMode.Decompress))
                 for (int n = 0, r; n < raw.Length; n += r) if ((r = d.Read(raw, n, raw.Length - n)) == 0) return false;
             Allocate(iw, ih, default(Color));
-            var prev = new byte[stride];
-            var cur = new byte[stride];
             for (int row = 0; row < ih; row++)
             {
-                int f = raw[row * (stride + 1)];
-                for (int i = 0; i < stride; i++)
-                {
-                    int x = raw[row * (stride + 1) + 1 + i], left = i >= bpp ? cur[i - bpp] : 0, up = prev[i], ul = i >= bpp ? prev[i - bpp] : 0;
-                    int pr = left + up - ul, pa = Math.Abs(pr - left), pb = Math.Abs(pr - up), pc = Math.Abs(pr - ul);
-                    int pred = f == 1 ? left : f == 2 ? up : f == 3 ? (left + up) / 2 : f == 4 ? (pa <= pb && pa <= pc ? left : pb <= pc ? up : ul) : 0;
-                    cur[i] = (byte)(x + pred);
-                }
-                for (int x = 0; x < iw; x++)
-                    pixels[(ih - 1 - row) * iw + x] = new Color32(cur[x * bpp], cur[x * bpp + 1], cur[x * bpp + 2], bpp == 4 ? cur[x * bpp + 3] : (byte)255);
-                var t = prev; prev = cur; cur = t;
+                if (raw[row * stride] != 0) return false;
+                for (int x = 0, i = row * stride + 1; x < iw; x++, i += 4)
+                    pixels[(ih - 1 - row) * iw + x] = new Color32(raw[i], raw[i + 1], raw[i + 2], raw[i + 3]);
             }
             return true;
         }
