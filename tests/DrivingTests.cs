@@ -1,6 +1,5 @@
 using RALNEDEX;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,7 +8,6 @@ public class DrivingTests : GameTest
     static RCC_CarControllerV3 Car => Find<GameController3>().carController;
     static GuiController3 Gui => Find<GuiController3>();
     static Color Hud(string name) => Named(name).GetComponent<Image>().color;
-    static string Scene => SceneManager.GetActiveScene().name;
 
     static void Drive(int frames = 2)
     {

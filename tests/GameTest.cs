@@ -55,6 +55,8 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Named(string name) => GameObject.Find(name);
 
+    protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
     protected static GameObject Go(string name, Transform parent = null, bool active = true)
     {
         var go = new GameObject(name);

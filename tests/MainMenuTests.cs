@@ -1,19 +1,17 @@
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MainMenuTests : GameTest
 {
-    static string Scene() => SceneManager.GetActiveScene().name;
 
     static void ToMenu()
     {
         Scenes.Register();
         Host.LoadFirstScene();
         Frames(150);
-        Assert.Equal(Constants.MENU_SCENE, Scene());
+        Assert.Equal(Constants.MENU_SCENE, Scene);
     }
 
     [Theory]
@@ -25,11 +23,11 @@ public class MainMenuTests : GameTest
         ToMenu();
         Click(button);
         Frames(1);
-        Assert.Equal(Constants.LOAD_SCENE, Scene());
+        Assert.Equal(Constants.LOAD_SCENE, Scene);
         Assert.Equal(scene, PlayerPrefs.GetString(Constants.SCENE_TO_LOAD_PREF));
         Assert.Contains("AdsManager : Show ad - Loading", Log);
         Frames(70);
-        Assert.Equal(scene, Scene());
+        Assert.Equal(scene, Scene);
     }
 
     [Fact]

@@ -1,12 +1,10 @@
 using ChartboostSDK;
 using RALNEDEX;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SceneLoadingTests : GameTest
 {
-    static string Scene() => SceneManager.GetActiveScene().name;
 
     [Fact]
     public void InterstitialInTheLoadingSceneHoldsTheLoadUntilItCloses()
@@ -17,7 +15,7 @@ public class SceneLoadingTests : GameTest
         Chartboost.HostCacheInterstitial(CBLocation.Default);
         Click("Play");
         Frames(5);
-        Assert.Equal(Scenes.SELECT_LEVEL, Scene());
+        Assert.Equal(Scenes.SELECT_LEVEL, Scene);
     }
 
     [Fact]
@@ -27,9 +25,9 @@ public class SceneLoadingTests : GameTest
         Load(Constants.LOAD_SCENE);
         Find<LevelLoader>().WaitAds(true);
         Frames(50, 0.5f);
-        Assert.Equal(Constants.LOAD_SCENE, Scene());
+        Assert.Equal(Constants.LOAD_SCENE, Scene);
         Frames(12, 0.5f);
-        Assert.Equal(Scenes.GARAGE, Scene());
+        Assert.Equal(Scenes.GARAGE, Scene);
     }
 
     [Fact]
@@ -40,7 +38,7 @@ public class SceneLoadingTests : GameTest
         Click("StartPoint1");
         Click("Level1");
         Frames(70);
-        Assert.Equal(Scenes.CITY, Scene());
+        Assert.Equal(Scenes.CITY, Scene);
         Assert.Equal(GameType.RACE, SceneTransaction.Instance.Get("game_type", GameType.FREE_RIDE));
         Assert.False(Find<GameController3>().IsMultiplayer);
         Assert.Equal(new Vector3(10, 0, 0), GameObject.FindGameObjectWithTag(Constants.PLAYER_TAG).transform.position);

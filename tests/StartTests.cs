@@ -1,7 +1,6 @@
 using System;
 using RALNEDEX;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -18,7 +17,6 @@ public class StartTests : GameTest
         return c;
     }
 
-    static string Scene() => SceneManager.GetActiveScene().name;
 
     [Fact]
     public void SplashFadesIntoTheMenuWithOneMusicPlayerAcrossScenes()
@@ -26,7 +24,7 @@ public class StartTests : GameTest
         Scenes.Register();
         Host.LoadFirstScene();
         Frames(300);
-        Assert.Equal(Constants.MENU_SCENE, SceneManager.GetActiveScene().name);
+        Assert.Equal(Constants.MENU_SCENE, Scene);
         Assert.Equal("1.0", Build.Version);
         Assert.Equal(1, PlayerPrefs.GetInt(Constants.VERSION_CODE_PREF));
         Assert.Single(UnityEngine.Object.FindObjectsOfType<StaticSoundManager>());
@@ -82,8 +80,8 @@ public class StartTests : GameTest
         Frames(60);
         Assert.Equal(0f, silent.GetComponent<Image>().color.a, 2);
         Assert.Equal(1f, fader.GetComponent<Image>().color.a, 2);
-        Assert.NotEqual(Constants.MENU_SCENE, Scene());
+        Assert.NotEqual(Constants.MENU_SCENE, Scene);
         Frames(40);
-        Assert.Equal(Constants.MENU_SCENE, Scene());
+        Assert.Equal(Constants.MENU_SCENE, Scene);
     }
 }
