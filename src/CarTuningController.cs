@@ -420,7 +420,7 @@ public class CarTuningController : MonoBehaviour
         /// </summary>
         public bool IsAvailable()
         {
-            var asTicks = lockHours * TimeSpan.TicksPerHour;
+            var asTicks = (long)(lockHours * TimeSpan.TicksPerHour);
             switch (lockType)
             {
                 case LockType.None:

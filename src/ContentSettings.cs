@@ -114,9 +114,8 @@ public class ContentSettings : ScriptableObject
 				bool isLockedByTime = false;
 				if (unlockByTimeIgnoreLockType)
 				{
-					// One hour is 3.6e10 ticks (100 ns each), so 2 hours adds 7.2e10 ticks. The
-					// sum is a float, so precision at tick scale is coarse.
-					isLockedByTime = PlayerInfo.FirstLaunchDate + unlockHours * 3.6e+10f > DateTime.UtcNow.Ticks;
+					// One hour is 3.6e10 ticks (100 ns each), so 2 hours adds 7.2e10 ticks.
+					isLockedByTime = PlayerInfo.FirstLaunchDate + (long)(unlockHours * 3.6e+10f) > DateTime.UtcNow.Ticks;
 				}
 
 				switch (lockType)

@@ -64,7 +64,11 @@ public class GarageCarsTests : GameTest
         Click("Next");
         Frames(2);
         Assert.True(Locked);
-        PlayerInfo.FirstLaunchDate = DateTime.UtcNow.Ticks - TimeSpan.TicksPerHour * 3;
+        // A minute either side of first launch + 2 h, whatever the time of day.
+        PlayerInfo.FirstLaunchDate = DateTime.UtcNow.Ticks - TimeSpan.TicksPerHour * 2 + TimeSpan.TicksPerMinute;
+        Frames(10);
+        Assert.True(Locked);
+        PlayerInfo.FirstLaunchDate -= 2 * TimeSpan.TicksPerMinute;
         Frames(10);
         Assert.False(Locked);
         Assert.NotNull(Named("AvailableCarButtons"));
