@@ -374,12 +374,14 @@ public class AdsManager : MonoBehaviour
     /// <returns><c>true</c>, if ads reward was shown, <c>false</c> otherwise.</returns>
 	public bool ShowAdsReward(RewardDelegate success)
 	{
-		// The handler is added to the static event and remembered, so it is removed again after
-		// one reward, skip or failure, and never fires twice.
+		// An earlier handler still waiting (its video ended with no callback) is removed first; this
+		// one is added to the static event and remembered, so it is removed again after one reward,
+		// skip or failure, or when the next rewarded video is asked for, and never fires twice.
+		ClearTempDelegate();
 		onRewardWatched += success;
 		tempSuccessDelegate = success;
 
-		return ShowAdsReward();
+		return ShowRewardVideo();
 	}
 
 	/// <summary>
@@ -387,6 +389,11 @@ public class AdsManager : MonoBehaviour
 	/// that case. When it returns true the reward arrives later through a network callback.
 	/// </summary>
 	public bool ShowAdsReward()
+	{
+		return ShowAdsReward(null);
+	}
+
+	private bool ShowRewardVideo()
 	{
 		bool result = false;
 

@@ -83,6 +83,36 @@ public class GarageColorTests : GameTest
         Assert.StartsWith("3|", Saved);
     }
 
+    [Fact]
+    public void ASkippedVideoLeavesNoCallbackForTheNextColorsVideo()
+    {
+        OpenColors(ads: true);
+        Chartboost.HostCacheRewardedVideo(CBLocation.Default, false);
+        Click("Color2");
+        Click("WatchVideo");
+        Frames(3);
+        Chartboost.HostCacheRewardedVideo(CBLocation.Default, true);
+        Click("Color3");
+        Click("WatchVideo");
+        Frames(5);
+        Assert.False(Locked(3));
+        Assert.True(Locked(2));
+        Assert.False(PlayerInfo.IsRewardRecieved("car_free", 2));
+    }
+
+    [Fact]
+    public void ByTimeColorOpensWhenItsHoursHavePassed()
+    {
+        OpenColors();
+        // A minute either side of first launch + 48 h, whatever the time of day.
+        PlayerInfo.FirstLaunchDate = DateTime.UtcNow.Ticks - TimeSpan.TicksPerHour * 48 + TimeSpan.TicksPerMinute;
+        Frames(10);
+        Assert.True(Locked(4));
+        PlayerInfo.FirstLaunchDate -= 2 * TimeSpan.TicksPerMinute;
+        Frames(10);
+        Assert.False(Locked(4));
+    }
+
     [Theory]
     [InlineData(false, "NoConnectionDialog")]
     [InlineData(true, "NoVideoDialog")]
