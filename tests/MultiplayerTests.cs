@@ -115,6 +115,17 @@ public class MultiplayerTests : GameTest
     }
 
     [Fact]
+    public void ToMenuFromThePauseMenuDisconnectsAndEndsInTheMenu()
+    {
+        Joined();
+        Click("Pause");
+        Click("ToMenu");
+        Frames(120);
+        Assert.Equal("Menu", Scene);
+        Assert.False(PhotonNetwork.connected);
+    }
+
+    [Fact]
     public void PlayerPropertiesKeepTheTuningStateInPartsAndUnchangedValues()
     {
         var me = PhotonNetwork.player;

@@ -105,6 +105,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            LoadPendingScene(); // asked for between frames (a tap): done before this frame, as Unity ends the tap's frame with it
             Time.Advance(dt);
             Input.NextFrame();
             phase = PhaseFixed;
@@ -135,8 +136,13 @@ namespace UnityEngine
                 pendingDestroys.RemoveAll(p => p.due <= Time.time);
                 foreach (var p in due) DestroyNow(p.obj);
             }
-            if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; LoadScene(s); }
+            LoadPendingScene();
             phase = PhaseNone;
+        }
+
+        static void LoadPendingScene()
+        {
+            if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; LoadScene(s); }
         }
 
         static void RunInvokes()

@@ -15,7 +15,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByBuildIndex(int buildIndex) =>
             new Scene { index = buildIndex >= 0 && buildIndex < Engine.scenes.Count ? buildIndex : -1 };
 
-        // The load happens at the end of the frame.
+        // The load happens at the end of the frame; one asked for between frames, before the next frame.
         public static void LoadScene(string sceneName)
         {
             int index = Engine.SceneIndex(sceneName);
