@@ -311,7 +311,8 @@ public static class Scenes
         controls.toggleArrows = Tgl("ArrowsToggle", panel, v => { if (v) controls.ControlType = 1; }).gameObject;
         controls.toggleWheel = Tgl("WheelToggle", panel, v => { if (v) controls.ControlType = 2; }).gameObject;
         Btn("ControlsOk", panel, controls.OnBtnOkSelectedControls);
-        var shadows = Go("Shadows", panel).AddComponent<ToggleShadows>();
+        // Outside the hidden pause menu, so that its Start applies the saved flag at level start.
+        var shadows = Go("Shadows").AddComponent<ToggleShadows>();
         shadows.sun = sun;
         shadows.toggle = Tgl("ShadowsToggle", panel, v => shadows.OnTggleStateChanged(v));
         var hands = Go("Hands", panel).AddComponent<ToggleHands>();

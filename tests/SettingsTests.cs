@@ -62,12 +62,15 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void SavedShadowsOffDarkensTheLightsAndTheToggleSwitchesThemBack()
+    public void SavedShadowsOffDarkensTheLightsAtLevelStartAndTheToggleSwitchesThemBack()
     {
         ExtendedPrefs.SetBool(Constants.SHADOWS_PREF, false);
-        OpenSettings();
-        Frames(1);
+        Load(Scenes.CITY);
         var sun = Named("Sun").GetComponent<Light>();
+        Assert.Equal(LightShadows.None, sun.shadows);
+        Assert.All(Object.FindObjectsOfType<Light>(), l => Assert.Equal(LightShadows.None, l.shadows));
+        Click("Pause");
+        Frames(1);
         Assert.False(Tgl("ShadowsToggle").isOn);
         Assert.Equal(LightShadows.None, sun.shadows);
         Tgl("ShadowsToggle").isOn = true;
