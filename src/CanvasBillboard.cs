@@ -30,12 +30,11 @@ public class CanvasBillboard : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Unlike BillboardObject there is no null check on lookTransform. The direction vector is
-	/// passed as Euler angles, so the rotation depends on distance as well as direction.
+	/// Unlike BillboardObject there is no null check on lookTransform.
 	/// </summary>
 	void Update() {
         Vector3 _direction = lookTransform.position - mainTransform.position;
-        Quaternion _lookRotation = Quaternion.Euler(_direction);
+        Quaternion _lookRotation = Quaternion.LookRotation(_direction);
         // Генерируем луч в нужном направлении, для вспомогательной визуализации
         Debug.DrawRay(mainTransform.position, _direction, Color.red);
         // Совершаем поворот  трансформа объекта в сторону взгляда

@@ -18,13 +18,14 @@ public class CarPainter : MonoBehaviour {
         // Renderer.materials returns per-renderer instances; materialIndex must be within each
         // renderer's material count or the lookup throws.
         foreach (var r in renderers) r.materials[materialIndex].CopyPropertiesFromMaterial(m);
+        if (useClone) Destroy(m);
     }
 
     public void SetColor(Color color) {
         foreach (var r in renderers) {
-            // With useClone the renderer's own instance is painted; otherwise the shared material
-            // is changed for every user of it.
-            Material m = useClone ? r.material : r.sharedMaterial;
+            // With useClone the renderer's own instance of the slot is painted; otherwise the shared
+            // material is changed for every user of it.
+            Material m = useClone ? r.materials[materialIndex] : r.sharedMaterials[materialIndex];
             SetMaterialColor(m, color);
             r.materials[materialIndex].CopyPropertiesFromMaterial(m);
         }

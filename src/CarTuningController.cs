@@ -325,8 +325,8 @@ public class CarTuningController : MonoBehaviour
         ClirrensValue = Mathf.Clamp01(value);
     }
     /// <summary>
-    /// With useClose a fresh material copy is tinted each call; the alpha channel carries the tone,
-    /// 0 to 1.
+    /// With useClose a fresh material copy is tinted each call and destroyed after; the alpha channel
+    /// carries the tone, 0 to 1.
     /// </summary>
     public void SetTone(float value)
     {
@@ -342,6 +342,8 @@ public class CarTuningController : MonoBehaviour
         // the shared tone material.
         foreach (var renderer in toner.renderers)
             renderer.Renderer.materials[renderer.materialIndex].CopyPropertiesFromMaterial(mat);
+        if (toner.useClose)
+            Destroy(mat);
     }
     [System.Serializable]
     public class CustomWheel
@@ -550,12 +552,14 @@ public class CarTuningController : MonoBehaviour
 
     /// <summary>
     /// Reads each decal texture back from the GPU into a readable Texture2D; each renderer
-    /// overwrites the same slots, so the last renderer wins.
+    /// overwrites the same slots, so the last renderer wins. Textures it replaces are destroyed.
     /// </summary>
     public void ReadDecalState()
     {
         var carPainter = GetComponent<CarPainter>();
         this.decalState.hasDecals = true;
+        foreach (Texture2D texture in this.decalState.textures)
+            Destroy(texture);
         this.decalState.textures = new Texture2D[decalTextureNames.Length];
         foreach (Renderer renderer in carPainter.renderers)
         {
@@ -566,6 +570,8 @@ public class CarTuningController : MonoBehaviour
                 Texture2D texture2D = new Texture2D(materialtexture.width, materialtexture.height);
                 texture2D.ReadPixels(new Rect(0, 0, materialtexture.width, materialtexture.height), 0, 0);
                 texture2D.Apply(true);
+                if (this.decalState.textures[i])
+                    Destroy(this.decalState.textures[i]);
                 this.decalState.textures[i] = texture2D;
             }
         }
@@ -590,6 +596,9 @@ public class CarTuningController : MonoBehaviour
     {
         this.decalState.hasDecals = false;
         this.decalState.textures = new Texture2D[0];
+        foreach (Renderer renderer in GetComponent<CarPainter>().renderers)
+            foreach (string textureName in decalTextureNames)
+                renderer.sharedMaterial.SetTexture(textureName, null);
         Apply();
     }
 
@@ -636,7 +645,7 @@ public class CarTuningController : MonoBehaviour
         List<string> splitted = new List<string>();
 
         splitted.Add(ColorIndex.ToString());
-        splitted.Add(Number.ToString());
+        splitted.Add(Number ?? defaultNumber);
         splitted.Add(WheelColor.ToString());
         splitted.Add(ToneValue.ToString());
         splitted.Add(decalState.serialize());

@@ -46,11 +46,11 @@ public class ColorSetting : MonoBehaviour
         for (int i = 0; i < carColorEntity.Length; i++)
         {
             // -1 means nothing is stored and keeps the inspector state; 0 means unlocked; any
-            // other value shows the lock.
+            // other value shows the lock, as does a locked inspector state with nothing stored.
             int _colorState = PlayerPrefs.GetInt(Constants.COLOR_STATE_PREF + carNum + "_" + i, -1);
             if (carColorEntity[i].color_lock)
             {
-                if (_colorState == 0)
+                if (_colorState == 0 || _colorState == -1 && carColorEntity[i].colorState == ColorState.Opened)
                 {
                     carColorEntity[i].color_lock.SetActive(false);
                 }

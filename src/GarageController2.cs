@@ -98,9 +98,9 @@ public class GarageController2 : MonoBehaviour {
         // LoadCars parented the instances in the same order.
         currentCarIndex = contentSettings.cars.IndexOf(carState);
 
-        UpdateCurrentCar();
-
         firstLaunchDate = PlayerInfo.FirstLaunchDate;
+
+        UpdateCurrentCar();
 
         mainCanvas.gameObject.SetActive(true);
         paintCanvas.gameObject.SetActive(false);
@@ -295,8 +295,7 @@ public class GarageController2 : MonoBehaviour {
     #endregion
 
     /// <summary>
-    /// Also restarts the car unlock timer, so StopAllCoroutines here halts any other coroutine on
-    /// this component too, including the paint menu timer.
+    /// Also restarts the car unlock timer; the paint menu timer keeps running.
     /// </summary>
     public void UpdateButtons() {
         btnNext.SetActive(currentCarIndex < carContainer.childCount - 1);
@@ -312,9 +311,9 @@ public class GarageController2 : MonoBehaviour {
             lockButton.productId = carStateHolder.state.productId;
         }
 
-        StopAllCoroutines();
+        StopCoroutine("UpdateTimer");
         if (!carStateHolder.state.Available && carStateHolder.state.unlockByTimeIgnoreLockType && !PlayerInfo.IsAdmin) {
-            StartCoroutine(UpdateTimer(carStateHolder));
+            StartCoroutine("UpdateTimer", carStateHolder);
         } else {
             carLockTimerText.text = string.Empty;
         }
@@ -402,7 +401,8 @@ public class GarageController2 : MonoBehaviour {
     }
 
     private void OnOpenPaintMenu() {
-        StartCoroutine(UpdateTimers());
+        StopCoroutine("UpdateTimers");
+        StartCoroutine("UpdateTimers");
     }
 
     #endregion
@@ -474,6 +474,7 @@ public class GarageController2 : MonoBehaviour {
         } else {
             dialogNoVideo.SetActive(true);
         }
+        www.Dispose();
     }
 
     private IEnumerator UpdateTimers() {

@@ -42,6 +42,7 @@ public class Horn : MonoBehaviour {
 
     public void Reset()
     {
-        source.clip = defaultHorn;
+        if (source)
+            source.clip = defaultHorn;
     }
 }

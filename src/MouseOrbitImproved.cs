@@ -140,8 +140,9 @@ public class MouseOrbitImproved : MonoBehaviour
 
                     curDist = Vector2.Distance(touchZero.position, touchOne.position);
 
-                    // Fingers moving apart add distance, and moving together subtract it. lastDist
-                    // starts at 0, so the first pinch counts as spreading.
+                    // Fingers moving apart add distance, and moving together subtract it, within
+                    // minDistance..maxDistance. lastDist starts at 0, so the first pinch counts as
+                    // spreading.
                     if (curDist > lastDist)
                     {
                         distance += Vector2.Distance(touchZero.deltaPosition, touchOne.deltaPosition) * pinchSpeed / 10;
@@ -151,6 +152,7 @@ public class MouseOrbitImproved : MonoBehaviour
                         distance -= Vector2.Distance(touchZero.deltaPosition, touchOne.deltaPosition) * pinchSpeed / 10;
                     }
                     lastDist = curDist;
+                    distance = Mathf.Clamp(distance, minDistance, maxDistance);
 
                     ManualRotate();
                 }

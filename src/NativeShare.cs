@@ -15,10 +15,6 @@ public class NativeShare : MonoBehaviour {
     public void Share(string shareText) {
         string screenShotPath = Application.persistentDataPath + "/" + ScreenshotName;
 
-        // The capture is written at frame end, so the file may not exist yet when the share
-        // starts.
-        Application.CaptureScreenshot(ScreenshotName);
-
         // This overwrites the inspector value each call; the store link is added only for the
         // Google Play market.
         addMarketLink = AdsManager.Instance && AdsManager.Instance.market == AdsManager.Market.GooglePlay;
@@ -26,7 +22,8 @@ public class NativeShare : MonoBehaviour {
             url = AdsManager.Instance.googlePlayUrl;
         }
 
-        Share(shareText, screenShotPath, url, subject, chooserTitle);
+        // The capture is written at frame end, so the share starts once the frame has ended.
+        StartCoroutine(MakeScreenShot(ScreenshotName, () => Share(shareText, screenShotPath, url, subject, chooserTitle)));
     }
 
     public void Share(string shareText, string imagePath, string url, string subject = "", string chooserTitle = "Share") {

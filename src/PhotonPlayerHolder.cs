@@ -76,7 +76,7 @@ public class PhotonPlayerHolder {
     }
     
     /// <summary>
-    /// Publishes only car, nickname and tuning parts; car color and car number are not sent.
+    /// Publishes car, car color, nickname, car number and tuning parts.
     /// </summary>
     public PhotonPlayerHolder Save() {
         Player.SetCustomProperties(GenerateProperties(), null, false);
@@ -86,7 +86,9 @@ public class PhotonPlayerHolder {
     private ExitGames.Client.Photon.Hashtable GenerateProperties() {
         ExitGames.Client.Photon.Hashtable hashtable = new ExitGames.Client.Photon.Hashtable();
         hashtable.Add(PhotonMatchmaker.PLAYER_CAR_PROPERTY, carId);
+        hashtable.Add(PhotonMatchmaker.PLAYER_CAR_COLOR_PROPERTY, carColorIndex);
         hashtable.Add(PhotonMatchmaker.PLAYER_NICKNAME_PROPERTY, nickname);
+        hashtable.Add(PhotonMatchmaker.PLAYER_CARNUMBER_PROPERTY, carNumber);
                 
         Dictionary<string, string> tuningStateParts = SaveTuningState();
         foreach (string key in tuningStateParts.Keys) {

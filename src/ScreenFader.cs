@@ -30,12 +30,11 @@ public class ScreenFader : MonoBehaviour {
 	
 	void Update () {
 		if(up) {
-			// Time.time grows without bound, so after under a second the factor passes 1 and the
-			// lerp snaps to the target.
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+			// Each frame closes a fadeSpeed * deltaTime share of the gap to the target.
+			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
 		}
 		else {
-			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
 			// The level load is requested on every frame until the scene changes.
 			if(image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {
 				Application.LoadLevel(nextLevelName);

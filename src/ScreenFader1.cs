@@ -36,13 +36,12 @@ public class ScreenFader1 : MonoBehaviour
     {
         if (up)
         {
-            // The lerp factor grows with Time.time, so after the first seconds it exceeds 1 and
-            // the colour snaps to the target.
-            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.time);
+            // Each frame closes a fadeSpeed * deltaTime share of the gap to the target.
+            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
         }
         else 
         {
-            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.time);
+            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
 
             // A null or empty nextLevelName leaves the fader transparent with no scene change.
             if (image.color.a <= 0.01f &&

@@ -77,12 +77,13 @@ public class StaticSoundManager : MonoBehaviour
     void Start ()
     {   
         Audio = GetComponent<AudioSource>();
-        // loop is true, so a single clip repeats and isPlaying stays true; PlayNext in Update runs
-        // only once playback has stopped.
-        Audio.bypassReverbZones = Audio.bypassListenerEffects = Audio.bypassEffects = Audio.loop = true;
+        // loop is false, so a clip ends and Update's PlayNext moves on through musicLoop; a single
+        // clip repeats that way.
+        Audio.bypassReverbZones = Audio.bypassListenerEffects = Audio.bypassEffects = true;
+        Audio.loop = false;
 
-        // With nothing to play the source stays idle.
-        if ( Audio.clip == null && musicLoop.Length == 0 ) return;
+        // With an empty playlist the source stays idle.
+        if ( musicLoop.Length == 0 ) return;
 
         if (playOnAwake && !stopSound)
         {
@@ -92,14 +93,14 @@ public class StaticSoundManager : MonoBehaviour
 
     public void Reset()
     {
-        currentSoundIndex = 0;
+        // PlayNext steps forward first, so the next clip is the first.
+        currentSoundIndex = -1;
     }
 
     void Update() 
     {
-        // This also fires after Stop or Pause, so a stopped source with a clip moves straight on
-        // to the next track.
-        if ( !Audio.isPlaying && Audio.clip != null ) 
+        // After Stop or Pause (stopSound) the source stays silent until Play.
+        if ( !stopSound && !Audio.isPlaying && Audio.clip != null ) 
         {
             PlayNext();
         }
@@ -123,16 +124,19 @@ public class StaticSoundManager : MonoBehaviour
 
     public void Stop() 
     {
+        stopSound = true;
         Audio.Stop();
     }
 
     public void Pause() 
     {
+        stopSound = true;
         Audio.Pause();
     }
 
     public void Play() 
     {
+        stopSound = false;
         Audio.Play();
     }
 }

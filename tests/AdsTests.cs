@@ -236,8 +236,11 @@ public class AdsTests : GameTest
         Ads(market, false).googlePlayUrl = "market://game";
         var share = new GameObject("Share").AddComponent<NativeShare>();
         share.messageFormat = "Play {0}!";
-        share.Share();
         var path = Application.persistentDataPath + "/screenshot.png";
+        System.IO.File.Delete(path);
+        share.Share();
+        Assert.DoesNotContain("action.SEND", Log);
+        Frames(1);
         Assert.True(System.IO.File.Exists(path));
         Assert.Contains("act=android.intent.action.SEND typ=image/png extras={android.intent.extra.STREAM=file://" + path, Log);
         Assert.Contains(market == AdsManager.Market.GooglePlay ? "TEXT=Play Game!\nmarket://game}" : "TEXT=Play Game!}", Log);

@@ -36,7 +36,7 @@ public class CameraInputTests : GameTest
         orbit.UpdateCameraPosition();
         Host.SetTouches();
         Frames(400);
-        Assert.Equal(3.5f, orbit.distance, 3);
+        Assert.Equal(orbit.maxDistance, orbit.distance);
         Assert.Equal(80, orbit.transform.eulerAngles.x, 0);
     }
 
@@ -55,7 +55,7 @@ public class CameraInputTests : GameTest
         Assert.Equal(new Vector2(15, 0), moved);
         Host.SetMouse(new Vector3(40, 30, 0));
         Frames(1);
-        Assert.Equal(new Vector2(15, 20), swiped);
+        Assert.Equal(new Vector2(30, 20), swiped);
         detector.enabled = false;
         Assert.Null(GestureDetector.Instance);
     }

@@ -59,6 +59,13 @@ public class GaragePaintTests : GameTest
         Assert.Null(Named("PaintCanvas"));
         Assert.Contains("|[True-", Saved);
         Assert.Equal(1f, Center(Body.GetTexture("_DecalTex")).a);
+        var first = Body.GetTexture("_DecalTex");
+        Click("Paint");
+        Click("Category0");
+        Click("PaintApply");
+        Frames(1);
+        Assert.True(first == null);
+        Assert.Equal(1f, Center(Body.GetTexture("_DecalTex")).a);
 
         OpenGarage();
         Assert.Equal(1f, Center(Body.GetTexture("_DecalTex")).a);
@@ -68,14 +75,19 @@ public class GaragePaintTests : GameTest
     public void CleanRemovesTheDecals()
     {
         OpenGarage();
-        Click("Paint");
-        Click("Category0");
-        PaintCenter();
-        Click("PaintApply");
-        Click("Paint");
-        Click("PaintClean");
-        Assert.EndsWith("|[False-]", Saved);
-        Assert.Null(Body.GetTexture("_DecalTex"));
+        // Without colours, no preset material rewrites the decal slot after the clean.
+        foreach (bool colors in new[] { true, false })
+        {
+            Car.customizeColor = colors;
+            Click("Paint");
+            Click("Category0");
+            PaintCenter();
+            Click("PaintApply");
+            Click("Paint");
+            Click("PaintClean");
+            Assert.EndsWith("|[False-]", Saved);
+            Assert.Null(Body.GetTexture("_DecalTex"));
+        }
         OpenGarage();
         Assert.Null(Body.GetTexture("_DecalTex"));
     }

@@ -58,6 +58,16 @@ public class LooksTests : GameTest
         Assert.Equal(Color.white, plain.material.color);
         Assert.Equal(default(Color), preset.color);
 
+        var decal = new Texture2D(2, 2);
+        var slot = new Material(Shader.Find("Standard"));
+        slot.SetTexture("_MainTex", decal);
+        plain.sharedMaterials = new[] { plain.sharedMaterial, slot };
+        painter.materialIndex = 1;
+        painter.SetColor(Color.black);
+        Assert.Equal(Color.white, plain.materials[0].color);
+        Assert.Equal(Color.black, plain.materials[1].color);
+        Assert.Same(decal, plain.materials[1].GetTexture("_MainTex"));
+
         var emit = plain.gameObject.AddComponent<EmitRenderer>();
         Assert.Same(plain.material, emit.material);
         emit.useSharedMaterial = true;

@@ -10,7 +10,7 @@ public class MainMenuTests : GameTest
     {
         Scenes.Register();
         Host.LoadFirstScene();
-        Frames(150);
+        Frames(240);
         Assert.Equal(Constants.MENU_SCENE, Scene);
     }
 

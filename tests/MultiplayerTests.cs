@@ -132,6 +132,8 @@ public class MultiplayerTests : GameTest
         var holder = PhotonPlayerHolder.With(me);
         holder.Nickname = "Ann";
         holder.Car = "car_free";
+        holder.CarColor = 2;
+        holder.CarNumber = "AB12";
         holder.TuningState = new string('a', 600);
         holder.Save();
         Assert.Equal(new[] { 255, 255, 90 }, Enumerable.Range(0, 3).Select(i => ((string)me.customProperties["tuning_state_part" + i]).Length));
@@ -142,6 +144,8 @@ public class MultiplayerTests : GameTest
         Assert.Equal("short", PhotonPlayerHolder.With(me).TuningState);
         Assert.Equal("Ann", PhotonPlayerHolder.With(me).Nickname);
         Assert.Equal("car_free", PhotonPlayerHolder.With(me).Car);
+        Assert.Equal(2, PhotonPlayerHolder.With(me).CarColor);
+        Assert.Equal("AB12", PhotonPlayerHolder.With(me).CarNumber);
     }
 
     static GameObject RemoteCar(out PhotonPlayer bob)

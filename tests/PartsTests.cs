@@ -168,6 +168,7 @@ public class PartsTests : GameTest
         go.SetActive(true);
 
         Assert.Equal(Color.white, body.material.GetColor("_RedColor"));
+        Assert.Equal(new[] { false, true, true }, Array.ConvertAll(setting.carColorEntity, c => c.color_lock.activeSelf));
         Assert.Equal(new Color(1, 0, 0, 0.5f), setting.carColorEntity[1].colorBtns.GetComponent<Image>().color);
         setting.SetColor(1);
         Assert.True(garage.dialogShowVideo.activeSelf);

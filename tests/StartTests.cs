@@ -46,13 +46,16 @@ public class StartTests : GameTest
     public void MusicLoopsItsPlaylistAndLaterManagersOverrideOrReplaceIt()
     {
         Scenes.Register();
-        AudioClip a = Resources.Load<AudioClip>("Music/A"), b = Resources.Load<AudioClip>("Music/B"), c = Resources.Load<AudioClip>("Music/C");
+        AudioClip a = AudioClip.Create("A", 44100, 1, 44100, false), b = AudioClip.Create("B", 44100, 1, 44100, false), c = AudioClip.Create("C", 44100, 1, 44100, false);
         var music = Make<StaticSoundManager>(m => m.musicLoop = new[] { a, b });
         Frames(1);
         Assert.Same(a, music.Audio.clip);
-        music.Stop(); Frames(1);
+        Frames(70);
         Assert.Same(b, music.Audio.clip);
-        music.Stop(); Frames(1);
+        music.Stop(); Frames(120);
+        Assert.Same(b, music.Audio.clip);
+        Assert.False(music.Audio.isPlaying);
+        music.Play(); Frames(70);
         Assert.Same(a, music.Audio.clip);
 
         Host.LoadScene(Constants.MENU_SCENE); Frames(1);
@@ -60,10 +63,10 @@ public class StartTests : GameTest
         var dup = Make<StaticSoundManager>(m => { m.overrideLoop = true; m.musicLoop = new[] { c }; });
         Frames(1);
         Assert.False(dup);
-        music.Stop(); Frames(1);
+        Frames(70);
         Assert.Same(c, music.Audio.clip);
 
-        var replacing = Make<StaticSoundManager>(m => m.destroyInstance = true);
+        var replacing = Make<StaticSoundManager>(m => { m.destroyInstance = true; m.GetComponent<AudioSource>().clip = a; });
         Frames(1);
         Assert.False(music);
         Assert.Same(replacing, StaticSoundManager.Instance);
@@ -76,12 +79,12 @@ public class StartTests : GameTest
         var silent = Make<ScreenFader>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 1; f.nextLevelName = string.Empty; });
         var fader = Make<ScreenFader1>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 2; f.nextLevelName = Constants.MENU_SCENE; });
         Frames(30);
-        Assert.Equal(1f, silent.GetComponent<Image>().color.a, 2);
-        Frames(60);
+        Assert.InRange(silent.GetComponent<Image>().color.a, 0.3f, 0.7f);
+        Frames(120);
         Assert.Equal(0f, silent.GetComponent<Image>().color.a, 2);
-        Assert.Equal(1f, fader.GetComponent<Image>().color.a, 2);
+        Assert.InRange(fader.GetComponent<Image>().color.a, 0.3f, 0.7f);
         Assert.NotEqual(Constants.MENU_SCENE, Scene);
-        Frames(40);
+        Frames(80);
         Assert.Equal(Constants.MENU_SCENE, Scene);
     }
 }

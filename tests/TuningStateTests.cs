@@ -77,6 +77,13 @@ public class TuningStateTests : GameTest
         Assert.Equal("PLAYER", car.Number);
         Assert.Equal(Color.white, Body(car).color);
         Assert.Contains("Cannot deserrialize tuning state 2|N9|bad", Log);
+
+        var prefab = Resources.Load<GameObject>("Cars/SedanGarage");
+        prefab.GetComponent<CarTuningController>().customizeNumber = false;
+        PlayerPrefs.DeleteAll();
+        var plain = Object.Instantiate(prefab).GetComponent<CarTuningController>();
+        plain.Apply();
+        Assert.Equal("0|PLAYER|0|0.5|[False-]", plain.TuningState);
     }
 
     [Fact]

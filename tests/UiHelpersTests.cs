@@ -171,8 +171,11 @@ public class UiHelpersTests : GameTest
         board.lookTransform.position = new Vector3(10, 0, 0);
         profile.gameObject.SetActive(true);
         Assert.True(board.gameObject.activeSelf);
+        var canvas = Go("Canvas").AddComponent<RectTransform>().gameObject.AddComponent<CanvasBillboard>();
+        canvas.lookTransform = board.lookTransform;
         Frames(3);
         Assert.Equal(1, board.transform.forward.x, 3);
+        Assert.Equal(1, canvas.transform.forward.x, 3);
         profile.gameObject.SetActive(false);
         Assert.False(board.gameObject.activeSelf);
     }

@@ -31,6 +31,7 @@ namespace RALNEDEX
         /// Last pointer position; swipes measure from press, moves from the previous frame.
         /// </summary>
         private Vector3 prevTouchPosition = new Vector3();
+        private Vector3 pressTouchPosition = new Vector3();
         private bool isPressed = false;
         private Canvas canvas;
         #endregion
@@ -81,15 +82,15 @@ namespace RALNEDEX
             if (Input.GetMouseButtonDown(0) && isPressed == false)
             {
                 isPressed = true;
-                prevTouchPosition = Input.mousePosition;
+                prevTouchPosition = pressTouchPosition = Input.mousePosition;
             }
 
-            // Release fires onSwipe with the vector from the last stored position.
+            // Release fires onSwipe with the vector from the press position.
             if (Input.GetMouseButtonUp(0))
             {
                 if (onSwipe != null)
                 {
-                    onSwipe(Input.mousePosition - prevTouchPosition);
+                    onSwipe(Input.mousePosition - pressTouchPosition);
                 }
                 isPressed = false;
             }

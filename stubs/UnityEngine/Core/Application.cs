@@ -30,12 +30,17 @@ namespace UnityEngine
             Host.QuitRequested = true;
         }
 
-        // No screen is rendered: writes a blank picture of the screen's size.
+        // No screen is rendered: a blank picture of the screen's size, written at the end of the frame as Unity does.
+        static readonly List<string> captures = new List<string>();
+        static Application() { Host.ResetHooks += captures.Clear; }
         public static void CaptureScreenshot(string filename) => CaptureScreenshot(filename, 1);
-        public static void CaptureScreenshot(string filename, int superSize)
+        public static void CaptureScreenshot(string filename, int superSize) =>
+            captures.Add(Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename));
+
+        internal static void WriteCaptures()
         {
-            var path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
-            File.WriteAllBytes(path, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+            foreach (var path in captures) File.WriteAllBytes(path, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+            captures.Clear();
         }
 
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);

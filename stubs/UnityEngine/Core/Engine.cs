@@ -127,6 +127,7 @@ namespace UnityEngine
             phase = PhaseGUI;
             Each("OnGUI");
             phase = PhaseEndOfFrame;
+            Application.WriteCaptures();
             Coroutine.Tick(PhaseEndOfFrame);
             phase = PhaseEnd;
             for (int guard = 0; guard < 100; guard++)

@@ -3,8 +3,11 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        // Blank placeholder for missing art: a silent clip.
+        // Blank placeholder for missing art: a silent clip a minute long.
         AudioClip() { }
+        public float length { get; private set; } = 60f;
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
     public sealed class AudioSource : Behaviour
@@ -14,6 +17,7 @@ namespace UnityEngine
         [SerializeField] bool m_PlayOnAwake = true;
         [SerializeField] bool m_BypassEffects, m_BypassListenerEffects, m_BypassReverbZones;
         bool playing, paused;
+        float startedAt;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
@@ -22,9 +26,10 @@ namespace UnityEngine
         public bool bypassListenerEffects { get => m_BypassListenerEffects; set => m_BypassListenerEffects = value; }
         public bool bypassReverbZones { get => m_BypassReverbZones; set => m_BypassReverbZones = value; }
 
-        // Playing lasts until Stop or Pause; without a clip nothing plays, as in Unity.
-        public bool isPlaying => playing && !paused;
-        public void Play() { playing = m_Clip != null; paused = false; }
+        // Playing lasts until Stop or Pause, or until a clip that does not loop has ended (in real time); without a clip
+        // nothing plays, as in Unity.
+        public bool isPlaying => playing && !paused && m_Clip != null && (m_Loop || Time.realtimeSinceStartup - startedAt < m_Clip.length);
+        public void Play() { playing = m_Clip != null; paused = false; startedAt = Time.realtimeSinceStartup; }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { paused = true; }
     }

@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     // Finishes at once: with an error unless Host.NetworkUp says the network is up.
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         public WWW(string url)
         {
@@ -11,5 +11,6 @@ namespace UnityEngine
         public string error { get; }
         public bool isDone => true;
         public override bool keepWaiting => false;
+        public void Dispose() { } // no connection is held
     }
 }
