@@ -46,7 +46,8 @@ public class StartTests : GameTest
     public void MusicLoopsItsPlaylistAndLaterManagersOverrideOrReplaceIt()
     {
         Scenes.Register();
-        AudioClip a = AudioClip.Create("A", 44100, 1, 44100, false), b = AudioClip.Create("B", 44100, 1, 44100, false), c = AudioClip.Create("C", 44100, 1, 44100, false);
+        AudioClip Second(string name) => AudioClip.Create(name, 44100, 1, 44100, false);
+        AudioClip a = Second("A"), b = Second("B"), c = Second("C");
         var music = Make<StaticSoundManager>(m => m.musicLoop = new[] { a, b });
         Frames(1);
         Assert.Same(a, music.Audio.clip);
