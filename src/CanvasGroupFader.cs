@@ -19,7 +19,7 @@ public class CanvasGroupFader : MonoBehaviour {
         delayTime;
 
     float
-        value;
+        progress;
 
     public float
         fadeDuration = 1.0f;
@@ -32,7 +32,7 @@ public class CanvasGroupFader : MonoBehaviour {
     /// Restarting resets progress to zero, so each enable replays the full fade from the start.
     /// </summary>
     void OnEnable() {
-        value = 0.0f;
+        progress = 0.0f;
         StartCoroutine(UpdateFade());
     }
 
@@ -41,30 +41,30 @@ public class CanvasGroupFader : MonoBehaviour {
     }
 
     IEnumerator UpdateFade() {
-        UpdateFade(value);
+        UpdateFade(progress);
 
         yield return new WaitForSeconds(delayTime);
 
-        // Loops until value leaves 0..1; the final call applies a value just past 1, which Lerp
+        // Loops until progress leaves 0..1; the final call applies a progress just past 1, which Lerp
         // clamps to fully shown or hidden.
-        while (value >= 0.0f && value <= 1.0f) {
-            UpdateFade(value);
+        while (progress >= 0.0f && progress <= 1.0f) {
+            UpdateFade(progress);
             yield return new WaitForSeconds(Time.deltaTime);
-            value += Time.deltaTime / fadeDuration;
+            progress += Time.deltaTime / fadeDuration;
         }
-        UpdateFade(value);
+        UpdateFade(progress);
     }
 
     /// <summary>
-    /// The bias argument is not read; the alpha comes from the field value.
+    /// The bias argument is not read; the alpha comes from the field progress.
     /// </summary>
     void UpdateFade(float bias) {
         switch (type) {
             case FadeType.FADE_IN:
-                group.alpha = Mathf.Lerp(0.0f, 1.0f, value);
+                group.alpha = Mathf.Lerp(0.0f, 1.0f, progress);
                 break;
             case FadeType.FADE_OUT:
-                group.alpha = Mathf.Lerp(1.0f, 0.0f, value);
+                group.alpha = Mathf.Lerp(1.0f, 0.0f, progress);
                 break;
         }
     }

@@ -60,16 +60,16 @@ public class CarPartCategory : MonoBehaviour {
 		return false;
 	}
 	
-	public void UnlockedPart(int num)
+	public void UnlockedPart(int partIndex)
     {
 		// Saved right away and also taken as the installed part.
-		partsUnlockedArray[num] = "1";
+		partsUnlockedArray[partIndex] = "1";
 		PlayerPrefs.SetString
             ("LockedParts" + carIndex + (int)carPartCategoryName, string.Join(string.Empty, partsUnlockedArray));
-		installedPartIndex = num;
+		installedPartIndex = partIndex;
 		for (int i = 0; i < parts.Length; i++)
 		{
-			parts[i].SendMessage("OnBtnPart", i == num);
+			parts[i].SendMessage("OnBtnPart", i == partIndex);
 		}
 	}
 }

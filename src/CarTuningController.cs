@@ -681,14 +681,14 @@ public class CarTuningController : MonoBehaviour
     }
     #endregion
 
-    public static string TuningStateOf(ContentSettings.CarState csh)
+    public static string TuningStateOf(ContentSettings.CarState carState)
     {
-        return PlayerPrefs.GetString(TuningPrefsTagOf(csh), string.Empty);
+        return PlayerPrefs.GetString(TuningPrefsTagOf(carState), string.Empty);
     }
 
-    public static string TuningPrefsTagOf(ContentSettings.CarState csh)
+    public static string TuningPrefsTagOf(ContentSettings.CarState carState)
     {
-        return TuningPrefsTagOf(csh.id);
+        return TuningPrefsTagOf(carState.id);
     }
 
     public static string TuningPrefsTagOf(string carId)

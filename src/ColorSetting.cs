@@ -47,10 +47,10 @@ public class ColorSetting : MonoBehaviour
         {
             // -1 means nothing is stored and keeps the inspector state; 0 means unlocked; any
             // other value shows the lock, as does a locked inspector state with nothing stored.
-            int _colorState = PlayerPrefs.GetInt(Constants.COLOR_STATE_PREF + carNum + "_" + i, -1);
+            int storedState = PlayerPrefs.GetInt(Constants.COLOR_STATE_PREF + carNum + "_" + i, -1);
             if (carColorEntity[i].color_lock)
             {
-                if (_colorState == 0 || _colorState == -1 && carColorEntity[i].colorState == ColorState.Opened)
+                if (storedState == 0 || storedState == -1 && carColorEntity[i].colorState == ColorState.Opened)
                 {
                     carColorEntity[i].color_lock.SetActive(false);
                 }
@@ -59,8 +59,8 @@ public class ColorSetting : MonoBehaviour
                     carColorEntity[i].color_lock.SetActive(true);
                 }
             }
-            if (_colorState > -1)
-                carColorEntity[i].colorState = (ColorState)_colorState;
+            if (storedState > -1)
+                carColorEntity[i].colorState = (ColorState)storedState;
         }
     }
 
@@ -113,9 +113,9 @@ public class ColorSetting : MonoBehaviour
         }
     }
 
-    public void SetColor(int num)
+    public void SetColor(int colorIndex)
     {
-        this.colorNum = num;
+        colorNum = colorIndex;
         // A locked colour opens the matching unlock dialog instead of painting, and the choice is
         // not saved.
         if (carColorEntity[colorNum].colorState == ColorState.ClosedByAds)

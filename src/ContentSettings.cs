@@ -61,9 +61,9 @@ public class ContentSettings : ScriptableObject
 		public GameObject InstantiateMultiplayerModel(Vector3 position, Quaternion rotation, int group = 0)
 		{
 			var result = PhotonNetwork.Instantiate(prefabName, position, rotation, group);
-			var obj = result.AddComponent<CarStateHolder>();
-			obj.state = this;
-			return result as GameObject;
+			var stateHolder = result.AddComponent<CarStateHolder>();
+			stateHolder.state = this;
+			return result;
 		}
 
 		public GameObject InstantiateGameModel(Vector3 position, Quaternion rotation, Transform parent = null)
@@ -82,7 +82,7 @@ public class ContentSettings : ScriptableObject
 		/// </summary>
 		private GameObject InstantiateModel(GameObject original, Vector3 position, Quaternion rotation, Transform parent = null)
 		{
-			var result = Instantiate(original, parent, false) as GameObject;
+			var result = Instantiate(original, parent, false);
 			result.transform.localPosition = position;
 			result.transform.localRotation = rotation;
 			if (result.GetComponent<PhotonView>())
@@ -93,12 +93,12 @@ public class ContentSettings : ScriptableObject
 			{
 				result.GetComponent<RCC_PhotonNetwork>().enabled = false;
 			}
-			var obj = result.GetComponent<CarStateHolder>();
-			if (!obj)
+			var stateHolder = result.GetComponent<CarStateHolder>();
+			if (!stateHolder)
 			{
-				obj = result.AddComponent<CarStateHolder>();
+				stateHolder = result.AddComponent<CarStateHolder>();
 			}
-			obj.state = this;
+			stateHolder.state = this;
 			return result;
 		}
 

@@ -20,9 +20,9 @@ public class DamageParts : MonoBehaviour
 	{
 		SendMessage("SetDeformMeshesLength", deformMeshesList.Count);
 
-		foreach (var def in deformMeshesList) 
+		foreach (var deformMesh in deformMeshesList) 
 		{
-			SendMessage("SetDeformMeshes", def);
+			SendMessage("SetDeformMeshes", deformMesh);
 		}
 
 		SendMessage("SetDeformation");

@@ -66,8 +66,7 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 	/// </summary>
 	public bool IsMultiplayer {
 		get {
-			GameType gt = SceneTransaction.Instance.Get("game_type", defaultGameType);
-			return gt == GameType.MULTIPLAYER_FREE_RIDE;
+			return SceneTransaction.Instance.Get("game_type", defaultGameType) == GameType.MULTIPLAYER_FREE_RIDE;
 		}
 	}
 	
@@ -407,9 +406,9 @@ public class GameController3 : PhotonMatchmakerBehaviour {
 	void UpdateHands() {
 		// Searches inactive children too, so hands hidden earlier can be shown again. They are
 		// visible only in the FPS camera mode, unless the hands option is off.
-		hands o = this.car.GetComponentInChildren<hands>(true);
-		if (o != null)
-			o.gameObject.SetActive(ToggleHands.IsHandsVisible() && cameraController.cameraMode == RCC_Camera.CameraMode.FPS);
+		hands carHands = this.car.GetComponentInChildren<hands>(true);
+		if (carHands != null)
+			carHands.gameObject.SetActive(ToggleHands.IsHandsVisible() && cameraController.cameraMode == RCC_Camera.CameraMode.FPS);
 	}
 
 	void CheckpointTriggered(string count) {

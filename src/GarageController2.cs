@@ -107,8 +107,8 @@ public class GarageController2 : MonoBehaviour {
 
         // Paint buttons are hidden on graphics APIs listed in badGraphicDeviceTypes.
         bool supported = !badGraphicDeviceTypes.Contains(SystemInfo.graphicsDeviceType);
-        foreach (GameObject iop in paintButtons) {
-            iop.SetActive(supported);
+        foreach (GameObject paintButtonObject in paintButtons) {
+            paintButtonObject.SetActive(supported);
         }
 
         if (showDebugInfo) {

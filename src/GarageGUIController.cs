@@ -75,10 +75,10 @@ public class GarageGUIController : MonoBehaviour {
     /// If a flash starts while another runs, the saved colour may be the flash colour and stick.
     /// </summary>
     IEnumerator ChangeColor(Color clr) {
-        Color tmpColor = moneyTxt.color;
+        Color originalColor = moneyTxt.color;
         moneyTxt.color = clr;
         yield return new WaitForSeconds(1);
-        moneyTxt.color = tmpColor;
+        moneyTxt.color = originalColor;
     }
 
     public void DisabledAll() {

@@ -22,7 +22,7 @@ public class MultiplayerSpawnController : Photon.PunBehaviour {
         Debug.Log("Instantiate " + gameObject.name);
 
         PhotonPlayerHolder holder = PhotonPlayerHolder.With(info.sender);
-        RCC_Camera c = FindObjectOfType<RCC_Camera>();
+        RCC_Camera rccCamera = FindObjectOfType<RCC_Camera>();
 
         if (!info.sender.isLocal)
         {
@@ -46,10 +46,10 @@ public class MultiplayerSpawnController : Photon.PunBehaviour {
             Debug.Log("Apply from MultiplayerSpawnController");
             tuning.ApplyTuningState(holder.TuningState);
 
-            if (c)
+            if (rccCamera)
             {
                 // The remote nickname billboard faces the RCC camera.
-                profile.billboardCanvas.lookTransform = c.transform;
+                profile.billboardCanvas.lookTransform = rccCamera.transform;
             }
             else
             {

@@ -71,7 +71,7 @@ public class PaintController : MonoBehaviour {
 		if (!isCategoryActive) return;
 		for(int i = 0 ; i < brushButtons.Length ; i++) {
 			// Copy of the loop index, so each click handler keeps its own brush index.
-			int x = i;
+			int brushIndex = i;
 			var bb = brushButtons[i];
 			if (i < category.brushes.Length) {
 				// Availability is fixed when the buttons are built; admins see every brush
@@ -84,14 +84,14 @@ public class PaintController : MonoBehaviour {
 				bb.button.onClick.RemoveAllListeners ();
 				bb.button.onClick.AddListener (() => {
 					if(available) {
-						painter.SetBrush(x);
+						painter.SetBrush(brushIndex);
 					} else {
-						dialog.image.sprite = Utilities.textureToSprite(category.brushes[x]);
+						dialog.image.sprite = Utilities.textureToSprite(category.brushes[brushIndex]);
 						dialog.image.color = Color.white;
 						dialog.Show(delegate {
 							// Rebuild the buttons after unlocking so the captured availability and
 							// lock state refresh.
-							category.UnlockBrush(x);
+							category.UnlockBrush(brushIndex);
 							UpdateCategory(category);
 						});
 					}

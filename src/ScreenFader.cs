@@ -10,16 +10,13 @@ public class ScreenFader : MonoBehaviour {
 
 	private Image image;
 	public string nextLevelName;
-	private Color32 colorWhite = new Color32(255, 255, 255, 0);
-	/// <summary>
-	/// Despite its name this is opaque white; only alpha changes.
-	/// </summary>
-	private Color32 colorBlack = new Color32(255, 255, 255, 255);
+	private Color32 transparentWhite = new Color32(255, 255, 255, 0);
+	private Color32 opaqueWhite = new Color32(255, 255, 255, 255);
 	private bool up = true;
 
 	void Awake() {
 		image = GetComponent<Image>();
-		image.color = colorWhite;
+		image.color = transparentWhite;
 
 		Invoke("ShowLogo", showLogoDelay);
 	}
@@ -31,10 +28,10 @@ public class ScreenFader : MonoBehaviour {
 	void Update () {
 		if(up) {
 			// Each frame closes a fadeSpeed * deltaTime share of the gap to the target.
-			image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp(image.color, opaqueWhite, fadeSpeed * Time.deltaTime);
 		}
 		else {
-			image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
+			image.color = Color32.Lerp(image.color, transparentWhite, fadeSpeed * Time.deltaTime);
 			// The level load is requested on every frame until the scene changes.
 			if(image.color.a <= 0.01f && nextLevelName != null && !nextLevelName.Equals(string.Empty)) {
 				Application.LoadLevel(nextLevelName);

@@ -12,17 +12,16 @@ public class ScreenFader1 : MonoBehaviour
     public float showLogoDelay = 5f;
     public string nextLevelName;
 
-    Color32 colorWhite1 = new Color32(0, 0, 0, 255);
-    Color32 colorBlack1 = new Color32(255, 255, 255, 255);
-    Color32 colorWhite = new Color32(255, 255, 255, 0);
-    Color32 colorBlack = new Color32(255, 255, 255, 255);
+    Color32 opaqueBlack = new Color32(0, 0, 0, 255);
+    Color32 transparentWhite = new Color32(255, 255, 255, 0);
+    Color32 opaqueWhite = new Color32(255, 255, 255, 255);
     bool up = true;
 
 
     void Awake()
     {
         image = GetComponent<Image>();
-        image.color = colorWhite1;
+        image.color = opaqueBlack;
 
         Invoke("ShowLogo", showLogoDelay);
     }
@@ -37,11 +36,11 @@ public class ScreenFader1 : MonoBehaviour
         if (up)
         {
             // Each frame closes a fadeSpeed * deltaTime share of the gap to the target.
-            image.color = Color32.Lerp(image.color, colorBlack, fadeSpeed * Time.deltaTime);
+            image.color = Color32.Lerp(image.color, opaqueWhite, fadeSpeed * Time.deltaTime);
         }
         else 
         {
-            image.color = Color32.Lerp(image.color, colorWhite, fadeSpeed * Time.deltaTime);
+            image.color = Color32.Lerp(image.color, transparentWhite, fadeSpeed * Time.deltaTime);
 
             // A null or empty nextLevelName leaves the fader transparent with no scene change.
             if (image.color.a <= 0.01f &&

@@ -10,8 +10,7 @@ public class ToggleHands : MonoBehaviour
     void Start()
     {
         // Defaults to visible when nothing has been saved yet.
-        var flag = ExtendedPrefs.GetBool("HandsVisible", true);
-        toggle.isOn = flag;
+        toggle.isOn = ExtendedPrefs.GetBool("HandsVisible", true);
     }
 
     /// <summary>

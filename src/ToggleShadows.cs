@@ -21,14 +21,14 @@ public class ToggleShadows : MonoBehaviour
 
     void Start()
     {
-        var flag = ExtendedPrefs.GetBool("Shadows", true);
-        toggle.isOn = flag;
+        var shadowsEnabled = ExtendedPrefs.GetBool("Shadows", true);
+        toggle.isOn = shadowsEnabled;
 
         // Applied here too, so lights follow the saved flag rather than their scene setting.
         var lights = FindObjectsOfType<Light>();
         foreach (var l in lights)
         {
-            l.shadows = flag ? LightShadows.Soft : LightShadows.None;
+            l.shadows = shadowsEnabled ? LightShadows.Soft : LightShadows.None;
         }
     }
 }

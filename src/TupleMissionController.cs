@@ -70,7 +70,7 @@ public class TupleMissionController : MonoBehaviour
             var i = 0;
             foreach (var c in cars)
             {
-                startPositions[i] = c.gameObject.transform.position;
+                startPositions[i] = c.transform.position;
                 startRotations[i] = c.transform.rotation;
                 i++;
             }
@@ -118,16 +118,16 @@ public class TupleMissionController : MonoBehaviour
         {
             // playerCar is only assigned in OnMissionStart, so this runs only while isStarted is
             // true.
-            var d = (endTrigger.transform.position - playerCar.position).magnitude;
-            if (d < distanceTreshold)
+            var distance = (endTrigger.transform.position - playerCar.position).magnitude;
+            if (distance < distanceTreshold)
             {
                 // Below distanceTreshold, whole metres are shown, e.g. 432.7 gives "432 m". Beyond
                 // it, kilometres with one decimal are shown, e.g. 1840 gives "1.8 km".
-                distanceText.text = string.Format("{0} m", (int)d);
+                distanceText.text = string.Format("{0} m", (int)distance);
             }
             else
             {
-                distanceText.text = string.Format("{0:0.0} km", d / 1000);
+                distanceText.text = string.Format("{0:0.0} km", distance / 1000);
             }
             if (!playerInPosition)
             { 
@@ -286,13 +286,13 @@ public class TupleMissionController : MonoBehaviour
         successUI.SetActive(false);
         failUI.SetActive(false);
 
-        CoroutineHost c = this.GetComponentInParent<CoroutineHost>();
-        if (c == null)
+        CoroutineHost coroutineHost = this.GetComponentInParent<CoroutineHost>();
+        if (coroutineHost == null)
         {
             Debug.Log("MissionController HAVE TO BE A CHILD OF CoroutineHost!");
             return;
         }
-        c.StartCoroutine(ResetMission());
+        coroutineHost.StartCoroutine(ResetMission());
     }
 
     public void Reset()

@@ -35,9 +35,9 @@ void Start () {
         {
             // Needle angle follows the RPM ratio, clamped to 0..1 by Lerp; at half max RPM with
             // 0..180 it points at -90 degrees.
-            float x = Mathf.Abs((carController.engineRPM / carController.maxEngineRPM));
-            float a = Mathf.Lerp(tahometer.minAngle, tahometer.maxAngle, x);
-            tahometer.transform.localRotation = Quaternion.Euler(0, 0, -a);
+            float rpmRatio = Mathf.Abs(carController.engineRPM / carController.maxEngineRPM);
+            float angle = Mathf.Lerp(tahometer.minAngle, tahometer.maxAngle, rpmRatio);
+            tahometer.transform.localRotation = Quaternion.Euler(0, 0, -angle);
             if (tahometer.uiPresentation)
             {
                 tahometer.uiPresentation.text = string.Format("{0} rpm", carController.engineRPM);
@@ -46,9 +46,9 @@ void Start () {
         if (speedometer.transform)
         {
             // Absolute value keeps the needle on the same side when reversing.
-            float t = Mathf.Abs((carController.speed / carController.maxspeed));
-            float a = Mathf.Lerp(speedometer.minAngle, speedometer.maxAngle, t);
-            speedometer.transform.localRotation = Quaternion.Euler(0, 0, -a);
+            float speedRatio = Mathf.Abs(carController.speed / carController.maxspeed);
+            float angle = Mathf.Lerp(speedometer.minAngle, speedometer.maxAngle, speedRatio);
+            speedometer.transform.localRotation = Quaternion.Euler(0, 0, -angle);
             if (speedometer.uiPresentation)
             {
                 // Shown speed is scaled by speedMultiplier, truncated to int and made positive.
