@@ -676,7 +676,6 @@ public class CarTuningController : MonoBehaviour
             // Falls back to the last applied values (the defaults after OnEnable), so a stale save
             // leaves the car at its defaults.
             Reset();
-            return;
         }
     }
     #endregion

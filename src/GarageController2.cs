@@ -331,7 +331,7 @@ public class GarageController2 : MonoBehaviour {
     /// Shows the car at currentCarIndex and refreshes its stats, colour controls and number field.
     /// </summary>
     private void UpdateCurrentCar() {
-        currentCar = carContainer != null && carContainer.childCount >= 0 && currentCarIndex < carContainer.childCount ? carContainer.GetChild(currentCarIndex).gameObject : null;
+        currentCar = carContainer != null && currentCarIndex < carContainer.childCount ? carContainer.GetChild(currentCarIndex).gameObject : null;
         currentCar.SetActive(true);
         currentCarId = PlayerInfo.CurrentCar;
         if (currentCar) {

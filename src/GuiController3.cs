@@ -86,7 +86,7 @@ public class GuiController3 : MonoBehaviour {
             leftLightBtn.GetComponent<Image>().color = carController.indicatorsOn == RCC_CarControllerV3.IndicatorsOn.Left ?
                 turnLightBtnColor : inactiveBtnColor;
 
-            rightLightBtn.GetComponent<Image>().color = gameController.carController.indicatorsOn == RCC_CarControllerV3.IndicatorsOn.Right ?
+            rightLightBtn.GetComponent<Image>().color = carController.indicatorsOn == RCC_CarControllerV3.IndicatorsOn.Right ?
                 turnLightBtnColor : inactiveBtnColor;
 
             // With autoReverse on, the gear button is not touched. Direction values other than 1

@@ -14,8 +14,7 @@ public class Level : MonoBehaviour
     {       
         if (isLocked)
         {
-            int i = PlayerPrefs.GetInt(openingLevelName + "Complete", 0);
-            isLocked = i == 1 ? false : true;
+            isLocked = PlayerPrefs.GetInt(openingLevelName + "Complete", 0) != 1;
         }
 
         // Only direct children named exactly "Lock" are toggled.

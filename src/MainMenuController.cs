@@ -104,7 +104,7 @@ public class MainMenuController : MonoBehaviour
     public void OnBtnVk()
     {
         // An empty link only logs a message instead of opening a URL.
-        if (vkLink != string.Empty && !vkLink.Equals(string.Empty))
+        if (!vkLink.Equals(string.Empty))
         {
             Application.OpenURL(vkLink);
         } 
@@ -116,7 +116,7 @@ public class MainMenuController : MonoBehaviour
 
     public void OnBtnFb()
     {
-        if (fbLink != string.Empty && !fbLink.Equals(string.Empty))
+        if (!fbLink.Equals(string.Empty))
         {
             Application.OpenURL(fbLink);
         } 

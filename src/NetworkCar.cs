@@ -35,7 +35,7 @@ public class NetworkCar : NetworkObject
 
             // If the eased position ends more than 5 units from the received one, the car snaps to
             // the received position.
-            if (Mathf.Abs((resultPos - correctPlayerPos).magnitude) > DISTANCE_TRESHOLD)
+            if ((resultPos - correctPlayerPos).magnitude > DISTANCE_TRESHOLD)
             {
                 selfTransform.position = correctPlayerPos;
             } else

@@ -23,8 +23,6 @@ public class SirenSpherePlace : MonoBehaviour {
     public Vector3 GetRandomPlace()
     {
         int index = Random.Range(0, places.Count);
-        Transform result = places[index];
-        
-        return result.position;
+        return places[index].position;
     }
 }

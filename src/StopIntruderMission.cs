@@ -88,8 +88,7 @@ public class StopIntruderMission : Mission
 
         captureTimer = captureTime;
 
-        GameController3 gameController = FindObjectOfType<GameController3>();
-        gameController.SirenTaked(availableMinutes * 60f);
+        FindObjectOfType<GameController3>().SirenTaked(availableMinutes * 60f);
     }
 
 	protected override void OnMissionEnd(MissionResult result)
@@ -114,7 +113,7 @@ public class StopIntruderMission : Mission
     {
         base.OnMissionUpdate();
 
-        float distance = Mathf.Abs((intruderTransform.position - playerTransform.position).magnitude);
+        float distance = (intruderTransform.position - playerTransform.position).magnitude;
         bool wasCapturing = capturing;
 
         // Capture needs both conditions: absolute speed under speedTreshold and distance under

@@ -29,7 +29,7 @@ public class ToggleCarDamage : MonoBehaviour
     {
         carDamageInt = PlayerPrefs.GetInt(Constants.CAR_DAMAGE_PREF, 0);
         // Any stored value other than 1 counts as off.
-        CarDamage = carDamageInt == 1 ? true : false;
+        CarDamage = carDamageInt == 1;
         toggleCarDamage.GetComponent<Toggle>().isOn = CarDamage;
     }
 

@@ -28,7 +28,7 @@ public class ToggleTransmission : MonoBehaviour
     {
         transmissionInt = PlayerPrefs.GetInt(Constants.TRANSMISSION_PREF, 0);
         // Any stored value other than 1 means automatic.
-        Transmission = transmissionInt == 1 ? true : false;
+        Transmission = transmissionInt == 1;
         toggleTransmission.GetComponent<Toggle>().isOn = Transmission;
     }
 
