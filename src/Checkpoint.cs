@@ -8,7 +8,7 @@ public class Checkpoint : MonoBehaviour
     {
         // Only objects tagged "Player" count. The checkpoint deactivates itself so it triggers
         // once, then notifies its parent, which needs a CheckpointTriggered receiver.
-        if (other.gameObject.tag == "Player")
+        if (other.gameObject.tag == Constants.PLAYER_TAG)
         {
             isTriggered = true;
             gameObject.SetActive(false);

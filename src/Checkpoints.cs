@@ -15,7 +15,7 @@ public class Checkpoints : MonoBehaviour
     void Start()
     {
         // find main object
-        main = GameObject.FindGameObjectWithTag("MAIN");
+        main = GameObject.FindGameObjectWithTag(Constants.MAIN_TAG);
 
         // show first checkpoint
         checkpoints[0].gameObject.SetActive(true);

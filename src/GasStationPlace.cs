@@ -7,7 +7,7 @@ public class GasStationPlace : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Constants.PLAYER_TAG)
         {
             other.GetComponentInParent<Gasoline>().Refueling = true;
         }
@@ -15,7 +15,7 @@ public class GasStationPlace : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Constants.PLAYER_TAG)
         {
             other.GetComponentInParent<Gasoline>().Refueling = false;
         }

@@ -12,7 +12,7 @@ public class GasStationTrigger : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Constants.PLAYER_TAG)
         {
             place.SetActive(true);
         }
@@ -20,7 +20,7 @@ public class GasStationTrigger : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.tag == "Player")
+        if (other.tag == Constants.PLAYER_TAG)
         {
             place.SetActive(false);
         }

@@ -33,6 +33,6 @@ public class Level : MonoBehaviour
     {
         // Needs an object tagged "MAIN" that handles OnBtnLevelPressed. It receives this button's
         // index among its siblings, which stand in the order of the controller's levels.
-        GameObject.FindGameObjectWithTag("MAIN").SendMessage("OnBtnLevelPressed", transform.GetSiblingIndex());
+        GameObject.FindGameObjectWithTag(Constants.MAIN_TAG).SendMessage("OnBtnLevelPressed", transform.GetSiblingIndex());
     }
 }

@@ -72,7 +72,7 @@ public class SelectLevelController : MonoBehaviour
 
     public void SetStartPoint(int index)
     {
-        SceneTransaction.Instance.Put("spawn_pos", index);
+        SceneTransaction.Instance.Put(GameController3.SPAWN_POSITION_TAG, index);
     }
 
     public void OnBtnLevelPressed(int level)

@@ -18,7 +18,7 @@ public class Tachometr : MonoBehaviour
     {
         image = GetComponent<SpriteRenderer>();
         // car is fetched but never read; it requires a MAIN-tagged object with GameController3.
-        car = GameObject.FindGameObjectWithTag("MAIN").GetComponent<GameController3>().GetPlayerCar(); 
+        car = GameObject.FindGameObjectWithTag(Constants.MAIN_TAG).GetComponent<GameController3>().GetPlayerCar(); 
     }
 
     void Update()

@@ -10,7 +10,7 @@ public class ToggleHands : MonoBehaviour
     void Start()
     {
         // Defaults to visible when nothing has been saved yet.
-        toggle.isOn = ExtendedPrefs.GetBool("HandsVisible", true);
+        toggle.isOn = ExtendedPrefs.GetBool(Constants.HANDS_PREF, true);
     }
 
     /// <summary>
@@ -18,7 +18,7 @@ public class ToggleHands : MonoBehaviour
     /// </summary>
     public void OnTggleStateChanged(bool value)
     {
-        ExtendedPrefs.SetBool("HandsVisible", value);
+        ExtendedPrefs.SetBool(Constants.HANDS_PREF, value);
 
         if (OnHandsVisibilityChanged != null)
             OnHandsVisibilityChanged(value);
@@ -26,7 +26,7 @@ public class ToggleHands : MonoBehaviour
 
     public static bool IsHandsVisible()
     {
-        return ExtendedPrefs.GetBool("HandsVisible", true);
+        return ExtendedPrefs.GetBool(Constants.HANDS_PREF, true);
     }
 
 }

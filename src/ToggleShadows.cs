@@ -16,12 +16,12 @@ public class ToggleShadows : MonoBehaviour
             l.shadows = value ? LightShadows.Soft : LightShadows.None;
         }
 
-        ExtendedPrefs.SetBool("Shadows", value);
+        ExtendedPrefs.SetBool(Constants.SHADOWS_PREF, value);
     }
 
     void Start()
     {
-        var shadowsEnabled = ExtendedPrefs.GetBool("Shadows", true);
+        var shadowsEnabled = ExtendedPrefs.GetBool(Constants.SHADOWS_PREF, true);
         toggle.isOn = shadowsEnabled;
 
         // Applied here too, so lights follow the saved flag rather than their scene setting.
