@@ -4,10 +4,7 @@ using RALNEDEX;
 using UnityEngine;
 using UnityEngine.UI;
 using Photon;
-using Photon.Realtime;
-using RandomCities;
 using UnityEngine.SceneManagement;
-using RepeatSAPI;
 
 public class GameController3 : PhotonMatchmakerBehaviour {
 	public const string SPAWN_POSITION_TAG = "spawn_pos";
