@@ -80,7 +80,7 @@ public class ColorSetting : MonoBehaviour
                 renderer.material.SetColor("_AlphaColor", carColorEntity[colorNum].carColors);
                 if (cubemap)
                 {
-                    t.GetComponent<Renderer>().material.SetTexture("_Cubemap", cubemap);
+                    renderer.material.SetTexture("_Cubemap", cubemap);
                 }
             }
         }
