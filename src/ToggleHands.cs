@@ -10,7 +10,7 @@ public class ToggleHands : MonoBehaviour
     void Start()
     {
         // Defaults to visible when nothing has been saved yet.
-        toggle.isOn = ExtendedPrefs.GetBool(Constants.HANDS_PREF, true);
+        toggle.isOn = IsHandsVisible();
     }
 
     /// <summary>
