@@ -53,7 +53,7 @@ public static class Scenes
         var splash = Go("Splash", NewCanvas());
         splash.AddComponent<Image>();
         var fader = splash.AddComponent<ScreenFader>();
-        fader.showLogoDelay = 2;
+        fader.showLogoDelay = 3.5f;
         fader.nextLevelName = Constants.MENU_SCENE;
     }
 

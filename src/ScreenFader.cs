@@ -28,7 +28,7 @@ public class ScreenFader : MonoBehaviour {
 	void Update () {
 		if(up) {
 			// Each frame closes a fadeSpeed * deltaTime share of the gap to the target.
-			image.color = Color32.Lerp(image.color, opaqueWhite, fadeSpeed * Time.deltaTime);
+			image.color = Color.Lerp(image.color, opaqueWhite, fadeSpeed * Time.deltaTime);
 		}
 		else {
 			image.color = Color32.Lerp(image.color, transparentWhite, fadeSpeed * Time.deltaTime);

@@ -36,7 +36,7 @@ public class ScreenFader1 : MonoBehaviour
         if (up)
         {
             // Each frame closes a fadeSpeed * deltaTime share of the gap to the target.
-            image.color = Color32.Lerp(image.color, opaqueWhite, fadeSpeed * Time.deltaTime);
+            image.color = Color.Lerp(image.color, opaqueWhite, fadeSpeed * Time.deltaTime);
         }
         else 
         {

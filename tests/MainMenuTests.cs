@@ -10,7 +10,7 @@ public class MainMenuTests : GameTest
     {
         Scenes.Register();
         Host.LoadFirstScene();
-        Frames(240);
+        Frames(360);
         Assert.Equal(Constants.MENU_SCENE, Scene);
     }
 

@@ -23,7 +23,7 @@ public class StartTests : GameTest
     {
         Scenes.Register();
         Host.LoadFirstScene();
-        Frames(300);
+        Frames(360);
         Assert.Equal(Constants.MENU_SCENE, Scene);
         Assert.Equal("1.0", Build.Version);
         Assert.Equal(1, PlayerPrefs.GetInt(Constants.VERSION_CODE_PREF));
@@ -77,11 +77,15 @@ public class StartTests : GameTest
     public void SplashFadersFadeOutAfterTheirDelayAndLoadOnlyANamedScene()
     {
         Scenes.Register();
-        var silent = Make<ScreenFader>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 1; f.nextLevelName = string.Empty; });
-        var fader = Make<ScreenFader1>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 2; f.nextLevelName = Constants.MENU_SCENE; });
+        var silent = Make<ScreenFader>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 4; f.nextLevelName = string.Empty; });
+        var fader = Make<ScreenFader1>(f => { f.gameObject.AddComponent<Image>(); f.showLogoDelay = 5.5f; f.nextLevelName = Constants.MENU_SCENE; });
         Frames(30);
         Assert.InRange(silent.GetComponent<Image>().color.a, 0.3f, 0.7f);
-        Frames(120);
+        Frames(200);
+        Assert.Equal(1f, silent.GetComponent<Image>().color.a, 0.01f);
+        var white = fader.GetComponent<Image>().color;
+        Assert.True(white.r > 0.99f && white.g > 0.99f && white.b > 0.99f && white.a > 0.99f, white.ToString());
+        Frames(130);
         Assert.Equal(0f, silent.GetComponent<Image>().color.a, 2);
         Assert.InRange(fader.GetComponent<Image>().color.a, 0.3f, 0.7f);
         Assert.NotEqual(Constants.MENU_SCENE, Scene);
